@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using System.Linq;
 using GuerrillaNtp;
 using System.Collections.Generic;
-using Xamarin.Forms.Internals;
 
 namespace CaltaVan
 {
@@ -551,7 +550,7 @@ namespace CaltaVan
         {
             try
             {
-                raldevex_employee _employee = raldevex_auth.CurrentEmployee;
+                Employee _employee = raldevex_auth.CurrentEmployee;
 
 
                 if (raldevex_auth.CurrentEmployee == null)

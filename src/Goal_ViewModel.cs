@@ -1,4 +1,3 @@
-using CaltaVan.Models;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

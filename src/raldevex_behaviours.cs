@@ -5,8 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Essentials;
 using Newtonsoft.Json;
 using GuerrillaNtp;
-using Plugin.LocalNotifications;
-using Plugin.LocalNotifications.Abstractions;
 
 namespace CaltaVan
 {
@@ -71,7 +69,7 @@ namespace CaltaVan
 			}
 		}
 
-		private static readonly string[] ntp_timeservers =
+		public static string[] ntp_timeservers =
 		{
 			"north-america.pool.ntp.org",
 			"pool.ntp.org",

@@ -8,8 +8,6 @@ using Xamarin.Forms;
 using Xamarin.Essentials;
 using Newtonsoft.Json;
 using GuerrillaNtp;
-using Plugin.LocalNotifications;
-using Plugin.LocalNotifications.Abstractions;
 
 namespace CaltaVan
 {
@@ -221,7 +219,7 @@ namespace CaltaVan
 			foreach ( GoalActivity subgoal_item in goalActivity_list )
 			{
 				// get list of datacache_fileupload_subgoal, using subgoal id
-				List<DocFile> upload_files_list = App.DatabaseFile.GetItems_ByParentId( subgoal_item.id );
+				List<DocFile> upload_files_list = App.DatabaseFile.GetItems_ByParentId( subgoal_item.id ).ToList();
 				ObservableCollection<DocFile> datacache_fileupload_subgoal = new ObservableCollection<DocFile>( upload_files_list );
 
 				if ( !canUpload_docfileList( datacache_fileupload_subgoal ) )

@@ -31,12 +31,12 @@ namespace CaltaVan
             }
         }
 
-        private static readonly string url_server_nonce = "https://www2.portal.example/portal_app/api/nonce/nonce.php";
-        private static readonly string url_server_login = "https://www2.portal.example/portal_app/api/mobile/mobile_login2.php";
-        private static readonly string url_server_AToken = "https://www2.portal.example/portal_app/api/mobile/mobile_AToken2.php";
-        private static readonly string url_server_stats_goals = "https://www2.portal.example/portal_app/api/mobile/mobile_stats_goals2.php";
-        private static readonly string url_server_upload_goal = "https://www2.portal.example/portal_app/api/mobile/mobile_upload_goal2.php";
-        private static readonly string url_server_ssologin = "https://www2.portal.example/portal_app/Login/mobileapp_ssologin.php"; 
+        private static string url_server_nonce => raldevex_settings.portal_url + "api/nonce/nonce.php";
+        private static string url_server_login => raldevex_settings.portal_url + "api/mobile/mobile_login2.php";
+        private static string url_server_AToken => raldevex_settings.portal_url + "api/mobile/mobile_AToken2.php";
+        private static string url_server_stats_goals => raldevex_settings.portal_url + "api/mobile/mobile_stats_goals2.php";
+        private static string url_server_upload_goal => raldevex_settings.portal_url + "api/mobile/mobile_upload_goal2.php";
+        private static string url_server_ssologin => raldevex_settings.portal_url + "Login/mobileapp_ssologin.php";
         #endregion
 
         #region HttpGet

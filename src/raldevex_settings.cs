@@ -26,6 +26,11 @@ namespace CaltaVan
         // ---------
         public static readonly string WEBSERVICE_API_VERSION_NUM_NAME = "API_VERSION_NUM";
         /// <summary>
+        /// Base address of the portal's web service; raldevex_http builds its addresses from it
+        /// when they are used, so a host may point it elsewhere before the app starts.
+        /// </summary>
+        public static string portal_url = "https://www2.portal.example/portal_app/";
+        /// <summary>
         /// Static readonly fields initialize in text order. Any field that reads another one, like
         /// CURRENT here, must stay below the field it reads, or it picks up 0, null or a default
         /// Color.
@@ -594,6 +599,7 @@ namespace CaltaVan
         public static readonly int grid_stats_columnspacing = 5;
         public static readonly int grid_stats_padding = 0;
 
+        public static readonly int null_spacing = 0;
         public static readonly int stacklayout_padding = 15;
         public static readonly int stacklayout_padding_topbottom = 15;
         public static readonly int stacklayout_padding_leftright = 15;
