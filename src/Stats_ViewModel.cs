@@ -340,7 +340,9 @@ namespace CaltaVan
             }
             set
             {
-                // must always have OnPropertyChanged for Settings page
+                // A reference check, as in the other view models: the getters below reload a
+                // missing cycle, so re-announcing the same (null) cycle would call them back forever.
+                if (this.cur_cycle == value) { return; }
                 try
                 {
                     // The field is assigned before the notifications, so the dependent getters
