@@ -10,6 +10,11 @@ namespace CaltaVan.Tests
     {
         const string MemberNo = "rules-member";
 
+        public AuthRulesTests()
+        {
+            _ = TestPhone.Phone;
+        }
+
         [Fact]
         public void Member_fields_are_encrypted_at_rest_and_come_back()
         {
