@@ -135,7 +135,7 @@ namespace CaltaVan
             listView.ItemTemplate = new DataTemplate(typeof(PendingCell));
             // The list binds to the same view model list that checkEnable_submitButton counts, so
             // the button state and the rows come from one source.
-            listView.SetBinding(ItemsView.ItemsSourceProperty, "Goals_sending_list");
+            listView.SetBinding(ListView.ItemsSourceProperty, "Goals_sending_list");
             listView.ItemSelected += delegate (object sender, SelectedItemChangedEventArgs ev)
             {
                 try

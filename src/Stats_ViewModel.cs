@@ -721,13 +721,11 @@ namespace CaltaVan
                         if(this.Cur_cycle_CycleType.Equals(raldevex_settings.CYCLETYPE_REIN))
                         {
                             reinstatement_title = raldevex_settings.LABEL_FOR_REINSTATEMENT;
-                            // Cur_cycle_PlanStatus is lower-cased, so these constants match only
-                            // if they are lower case too.
-                            if (this.Cur_cycle_PlanStatus.Equals(raldevex_settings.PLAN_STATUS_CONFIRMED_COMPLETE))
+                            if (this.Cur_cycle_PlanStatus.Equals(raldevex_settings.PLAN_STATUS_CONFIRMED_COMPLETE.ToLower()))
                             {
                                 satisfied_title = raldevex_settings.LABEL_SATISFIED_REIN_CONFIRMED_COMPLETE;
                             }
-                            else if (this.Cur_cycle_PlanStatus.Equals(raldevex_settings.PLAN_STATUS_COMPLETE))
+                            else if (this.Cur_cycle_PlanStatus.Equals(raldevex_settings.PLAN_STATUS_COMPLETE.ToLower()))
                             {
                                 satisfied_title = raldevex_settings.LABEL_SATISFIED_REIN_COMPLETE;
                             }

@@ -1,0 +1,56 @@
+using System.Linq;
+using Xunit;
+
+namespace CaltaVan.Tests
+{
+    // Job 11: the records that wait to be sent, from Drafts, "View Pending Uploads".
+    public class PendingTests
+    {
+        static Goal SavePending(string details)
+        {
+            Goal goal = new Goal
+            {
+                MemberNo = TestPhone.FullMemberNo,
+                Year = 2026,
+                Cycle_Type = raldevex_settings.CYCLETYPE_FULL,
+                Cycle_Type_Title = raldevex_settings.CYCLETYPE_TITLE_FULL,
+                Goal_details = details,
+                Status = raldevex_settings.STATUS_SENDING,
+                SendStatus = raldevex_settings.SENDSTATUS_FAILED,
+                Upload_type = raldevex_settings.UPLOAD_TYPE_SAVE,
+            };
+            App.DatabaseGoal.SaveItem(goal);
+            return goal;
+        }
+
+        [Fact]
+        public void Pending_records_are_listed_and_can_go_back_to_drafts_be_deleted_or_be_sent()
+        {
+            TestPhone.SignIn(TestPhone.FullUser, TestPhone.FullPassword);
+            Goal revert = SavePending("Pending to revert");
+            Goal delete = SavePending("Pending to delete");
+            Goal send = SavePending("Pending to send");
+            TestPhone.Tap("[Drafts]");
+
+            string screen = TestPhone.Tap("<View Pending Uploads>");
+
+            Assert.StartsWith("=== Pending Uploads ===", screen);
+            Assert.Contains("Row: 2026 | RENEWAL | Pending to revert | SEND_FAILED  {Revert to Draft, Delete}", screen);
+            Assert.Contains("Pending to delete", screen);
+
+            screen = TestPhone.Do("action " + TestPhone.Find("Pending to revert") + " Revert to Draft");
+            Assert.DoesNotContain("Pending to revert", screen);
+            Assert.Equal(raldevex_settings.STATUS_DRAFT, TestPhone.StoredGoal(revert.id).Status);
+
+            screen = TestPhone.Do("action " + TestPhone.Find("Pending to delete") + " Delete");
+            Assert.DoesNotContain("Pending to delete", screen);
+            Assert.Null(TestPhone.StoredGoal(delete.id));
+
+            TestPhone.Tap("<Upload All>");
+            screen = TestPhone.WaitFor(() => TestPhone.StoredGoal(send.id).Status == raldevex_settings.STATUS_UPLOADED
+                && !App.StatsViewModel.Goals_sending_list.Any(goal => goal.id == send.id));
+            Assert.Equal(raldevex_settings.SENDSTATUS_SUCCESS, TestPhone.StoredGoal(send.id).SendStatus);
+            App.Raldevex_Auth.clean_delete_goal(revert.id);
+        }
+    }
+}
