@@ -107,7 +107,11 @@ namespace CaltaVan.Phone
                 Page previous = visiblePage;
                 visiblePage = page;
                 previous?.SendDisappearing();
-                page?.SendAppearing();
+                if (page == null)
+                    continue;
+                // The page is on the platform now, as when a renderer takes it: its alerts are shown.
+                page.IsPlatformEnabled = true;
+                page.SendAppearing();
             }
         }
 

@@ -284,9 +284,9 @@ namespace CaltaVan.Portal
             Dictionary<string, string> stats = new Dictionary<string, string>();
             void Figures(string name, decimal records, decimal hours, decimal accredited)
             {
-                stats[prefix + name + "_RECORDS"] = records.ToString(CultureInfo.InvariantCulture);
-                stats[prefix + name + "_HOURS"] = hours.ToString(CultureInfo.InvariantCulture);
-                stats[prefix + name + "_ACCREDITED_HOURS"] = accredited.ToString(CultureInfo.InvariantCulture);
+                stats[prefix + name + "_RECORDS"] = records.ToString("0.##", CultureInfo.InvariantCulture);
+                stats[prefix + name + "_HOURS"] = hours.ToString("0.##", CultureInfo.InvariantCulture);
+                stats[prefix + name + "_ACCREDITED_HOURS"] = accredited.ToString("0.##", CultureInfo.InvariantCulture);
             }
             Figures("NOT_SUBMITTED", held.Count - submitted.Count, held.Where(r => !r.submitted).Sum(r => r.Accredited_hours + r.Nonaccredited_hours), held.Where(r => !r.submitted).Sum(r => r.Accredited_hours));
             decimal submittedHours = submitted.Sum(r => r.Accredited_hours + r.Nonaccredited_hours);
