@@ -52,5 +52,33 @@ namespace CaltaVan.Tests
             Assert.Equal(raldevex_settings.SENDSTATUS_SUCCESS, TestPhone.StoredGoal(send.id).SendStatus);
             App.Raldevex_Auth.clean_delete_goal(revert.id);
         }
+
+        // Job 16: with no answer from the portal a record stays pending, marked as failed.
+        [Fact]
+        public void With_no_answer_from_the_portal_a_record_stays_pending_as_failed()
+        {
+            TestPhone.SignIn(TestPhone.FullUser, TestPhone.FullPassword);
+            Goal goal = SavePending("Pending while the portal is away");
+            goal.SendStatus = raldevex_settings.SENDSTATUS_EMPTY;
+            App.DatabaseGoal.SaveItem(goal);
+            TestPhone.Tap("[Drafts]");
+            TestPhone.Tap("<View Pending Uploads>");
+
+            string portal = raldevex_settings.portal_url;
+            raldevex_settings.portal_url = "http://127.0.0.1:1/portal_app/";
+            try
+            {
+                TestPhone.Tap("<Upload All>");
+                TestPhone.WaitFor(() => TestPhone.StoredGoal(goal.id).SendStatus == raldevex_settings.SENDSTATUS_FAILED);
+            }
+            finally
+            {
+                raldevex_settings.portal_url = portal;
+            }
+            Assert.Equal(raldevex_settings.STATUS_SENDING, TestPhone.StoredGoal(goal.id).Status);
+            TestPhone.Do("back");
+            Assert.Contains("Pending while the portal is away | SEND_FAILED", TestPhone.Tap("<View Pending Uploads>"));
+            App.Raldevex_Auth.clean_delete_goal(goal.id);
+        }
     }
 }

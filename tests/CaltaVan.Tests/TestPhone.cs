@@ -79,6 +79,23 @@ namespace CaltaVan.Tests
             return store.Find<Goal>(id);
         }
 
+        /// <summary>Runs a line and gives what the phone printed meanwhile (the browser, the mail app).</summary>
+        public static string Printed(string line)
+        {
+            TextWriter console = Console.Out;
+            StringWriter printed = new StringWriter();
+            Console.SetOut(printed);
+            try
+            {
+                Do(line);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return printed.ToString();
+        }
+
         /// <summary>Waits until the app's background work makes the condition hold, then gives the screen.</summary>
         public static string WaitFor(Func<bool> condition)
         {
@@ -106,8 +123,8 @@ namespace CaltaVan.Tests
         public static string SignIn(string username, string password)
         {
             SignOut();
-            Type("(Username)", username);
-            Type("(Password)", password);
+            Type("Username:", username);
+            Type("Password:", password);
             Tap("<Sign In>");
             return WaitFor(() => App.StatsViewModel.Cache_stats_reqSatisfied != null || raldevex_auth.CurrentCycle == null);
         }
