@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xunit;
 
@@ -11,7 +12,7 @@ namespace CaltaVan.Tests
     public class AccountTests
     {
         [Fact]
-        public void Account_shows_the_member_opens_the_portal_and_the_website_mails_and_signs_out()
+        public async Task Account_shows_the_member_opens_the_portal_and_the_website_mails_and_signs_out()
         {
             TestPhone.SignIn(TestPhone.FullUser, TestPhone.FullPassword);
             string screen = TestPhone.Tap("[Account]");
@@ -23,7 +24,7 @@ namespace CaltaVan.Tests
 
             string address = Regex.Match(TestPhone.Printed("tap " + TestPhone.Find("<Access PDAP portal>")), @"\[Browser\] (\S+)").Groups[1].Value;
             using (HttpClient browser = new HttpClient())
-                Assert.Contains("Jane Doe", browser.GetStringAsync(address).Result);
+                Assert.Contains("Jane Doe", await browser.GetStringAsync(address));
             Assert.Contains("[Browser] " + raldevex_settings.app_website_url, TestPhone.Printed("tap " + TestPhone.Find("<About SOLDEVEX>")));
             Assert.Contains("Subject: SOLDEVEX PDAP Mobile: Mobile app feedback: username=" + TestPhone.FullUser, TestPhone.Printed("tap " + TestPhone.Find("<Email SOLDEVEX>")));
 
@@ -36,7 +37,7 @@ namespace CaltaVan.Tests
         }
 
         [Fact]
-        public void Resume_checks_the_token_and_a_token_made_invalid_elsewhere_signs_the_member_out()
+        public async Task Resume_checks_the_token_and_a_token_made_invalid_elsewhere_signs_the_member_out()
         {
             TestPhone.SignIn(TestPhone.ReinUser, TestPhone.ReinPassword);
             RaldevexCacheYear figure = App.DatabaseRaldevexCacheYear.GetItems_byMemberNo(raldevex_auth.CurrentEmployee.MemberNo).First();
@@ -46,13 +47,13 @@ namespace CaltaVan.Tests
             string other = TestPhone.Portal.Url + "api/nonce/nonce.php";
             using (HttpClient elsewhere = new HttpClient())
             {
-                string nonce = elsewhere.GetStringAsync(other).Result;
+                string nonce = await elsewhere.GetStringAsync(other);
                 MultipartFormDataContent form = new MultipartFormDataContent
                 {
                     { new StringContent(TestPhone.ReinUser), "username" }, { new StringContent(TestPhone.ReinPassword), "password" },
                     { new StringContent(nonce), "nonce" }, { new StringContent("another-phone"), "device_id" },
                 };
-                Assert.Contains("\"OK\"", elsewhere.PostAsync(TestPhone.Portal.Url + "api/mobile/mobile_login2.php", form).Result.Content.ReadAsStringAsync().Result);
+                Assert.Contains("\"OK\"", await (await elsewhere.PostAsync(TestPhone.Portal.Url + "api/mobile/mobile_login2.php", form)).Content.ReadAsStringAsync());
             }
             TestPhone.Do("resume");
             TestPhone.WaitFor(() => raldevex_auth.CurrentEmployee == null);
