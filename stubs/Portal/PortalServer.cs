@@ -48,7 +48,6 @@ namespace CaltaVan.Portal
             public bool submitted { get; set; }
             public decimal Accredited_hours { get; set; }
             public decimal Nonaccredited_hours { get; set; }
-            public List<string> files { get; set; } = new List<string>();
         }
 
         public class Member
@@ -208,7 +207,6 @@ namespace CaltaVan.Portal
                     using (FileStream stored = File.Create(Path.Combine(uploadFolder, serverName)))
                         await file.CopyToAsync(stored);
                     files[name] = serverName;
-                    record.files.Add(serverName);
                 }
 
                 lock (member.records)
