@@ -162,8 +162,10 @@ namespace CaltaVan.Phone
                     (input as Editor)?.SendCompleted();
                     return null;
                 case "pick" when target is Picker picker:
+                    // The item itself, else the one item that begins with the text.
+                    string[] begun = picker.Items.Where(item => item.StartsWith(text, StringComparison.OrdinalIgnoreCase)).ToArray();
                     int index = picker.Items.IndexOf(picker.Items.FirstOrDefault(item => string.Equals(item, text, StringComparison.OrdinalIgnoreCase))
-                        ?? picker.Items.SingleOrDefault(item => item.StartsWith(text, StringComparison.OrdinalIgnoreCase)));
+                        ?? (begun.Length == 1 ? begun[0] : null));
                     if (index < 0)
                         return "(no such item: " + string.Join(" | ", picker.Items) + ")";
                     picker.SelectedIndex = index;
