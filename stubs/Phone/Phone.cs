@@ -1,6 +1,7 @@
 // Stand-in for the phone: it points the app's settings at this machine, hosts App on the phone
 // platform, sends appearing and disappearing as the visible page changes, answers alerts and action
-// sheets, and shows the visible page on a text screen that takes taps and typing as commands.
+// sheets, and shows the visible page on a text screen that takes taps and typing as commands. It goes
+// offline and online on command.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -145,12 +146,16 @@ namespace CaltaVan.Phone
                 case "resume":
                     Application.Current.SendResume();
                     return null;
+                case "offline":
+                case "online":
+                    Xamarin.Essentials.Connectivity.SetOnline(command == "online");
+                    return null;
             }
 
             object target = words.Length > 1 && int.TryParse(words[1], out int number) && number >= 1 && number <= numbered.Count ? numbered[number - 1] : null;
             string text = words.Length > 2 ? words[2] : string.Empty;
             if (target == null)
-                return "(commands: tap N, type N text, pick N item, date N yyyy-MM-dd, action N name, back, sleep, resume, quit)";
+                return "(commands: tap N, type N text, pick N item, date N yyyy-MM-dd, action N name, back, sleep, resume, offline, online, quit)";
 
             switch (command)
             {

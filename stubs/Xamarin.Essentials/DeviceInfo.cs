@@ -1,5 +1,5 @@
 // Stand-in for the phone's OS (Xamarin.Essentials): a plain Android phone on Wi-Fi with Internet
-// access. App, device and display information are fixed values.
+// access, until the phone goes offline. App, device and display information are fixed values.
 using System;
 using System.Collections.Generic;
 
@@ -120,17 +120,34 @@ namespace Xamarin.Essentials
 
     public class ConnectivityChangedEventArgs : EventArgs
     {
+        internal ConnectivityChangedEventArgs(NetworkAccess networkAccess, IEnumerable<ConnectionProfile> connectionProfiles)
+        {
+            NetworkAccess = networkAccess;
+            ConnectionProfiles = connectionProfiles;
+        }
+
         public NetworkAccess NetworkAccess { get; }
         public IEnumerable<ConnectionProfile> ConnectionProfiles { get; }
     }
 
     public static class Connectivity
     {
-        public static NetworkAccess NetworkAccess => NetworkAccess.Internet;
+        public static NetworkAccess NetworkAccess { get; private set; } = NetworkAccess.Internet;
 
-        public static IEnumerable<ConnectionProfile> ConnectionProfiles => new[] { ConnectionProfile.WiFi };
+        public static IEnumerable<ConnectionProfile> ConnectionProfiles =>
+            NetworkAccess == NetworkAccess.Internet ? new[] { ConnectionProfile.WiFi } : new ConnectionProfile[0];
 
-        // The stand-in's network never changes, so nothing raises this.
         public static event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
+
+        // The phone goes online (Internet over Wi-Fi) or offline (no network); each change is announced
+        // on the caller's thread, which for the phone is the main thread.
+        internal static void SetOnline(bool online)
+        {
+            NetworkAccess access = online ? NetworkAccess.Internet : NetworkAccess.None;
+            if (access == NetworkAccess)
+                return;
+            NetworkAccess = access;
+            ConnectivityChanged?.Invoke(null, new ConnectivityChangedEventArgs(NetworkAccess, ConnectionProfiles));
+        }
     }
 }

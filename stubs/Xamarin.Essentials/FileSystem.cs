@@ -5,6 +5,7 @@ using System.IO;
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("Plugins")]
+[assembly: InternalsVisibleTo("Phone")]
 
 namespace Xamarin.Essentials
 {

@@ -1,9 +1,9 @@
-using System.Linq;
+using System;
 using Xunit;
 
 namespace CaltaVan.Tests
 {
-    // Job 11: the records that wait to be sent, from Drafts, "View Pending Uploads".
+    // Jobs 11 and 16: the records that wait to be sent, from Drafts, "View Pending Uploads".
     public class PendingTests
     {
         static Goal SavePending(string details)
@@ -23,34 +23,60 @@ namespace CaltaVan.Tests
             return goal;
         }
 
+        // From Home: a new record with its answers and one non-accredited activity, sent with the button.
+        static Goal SendRecord(string details, string button)
+        {
+            TestPhone.Tap("[Add]");
+            Goal goal = App.GoalViewModel.Cur_goal;
+            TestPhone.Type("1. What is your learning goal(s)?", details);
+            TestPhone.Pick("2. Identify your primary motivation", "Specific patient cases");
+            TestPhone.Type("4. What did I learn", "Plenty");
+            RecordTests.AddActivity(details, "0", "1");
+            Assert.StartsWith("=== HomePage ===", TestPhone.Tap(button));
+            return goal;
+        }
+
         [Fact]
-        public void Pending_records_are_listed_and_can_go_back_to_drafts_be_deleted_or_be_sent()
+        public void Records_sent_offline_wait_in_the_list_to_go_back_to_drafts_be_deleted_or_be_sent_online()
         {
             TestPhone.SignIn(TestPhone.FullUser, TestPhone.FullPassword);
-            Goal revert = SavePending("Pending to revert");
-            Goal delete = SavePending("Pending to delete");
-            Goal send = SavePending("Pending to send");
-            TestPhone.Tap("[Drafts]");
+            decimal submittedRecords = Convert.ToDecimal(App.StatsViewModel.Stats_submitted_records);
+            TestPhone.Do("offline");
+            try
+            {
+                Goal send = SendRecord("Pending to send", "<Submit>");
+                Goal revert = SendRecord("Pending to revert", "<Upload>");
+                Goal delete = SendRecord("Pending to delete", "<Upload>");
+                TestPhone.Tap("[Drafts]");
 
-            string screen = TestPhone.Tap("<View Pending Uploads>");
+                string screen = TestPhone.Tap("<View Pending Uploads>");
 
-            Assert.StartsWith("=== Pending Uploads ===", screen);
-            Assert.Contains("Row: 2026 | RENEWAL | Pending to revert | SEND_FAILED  {Revert to Draft, Delete}", screen);
-            Assert.Contains("Pending to delete", screen);
+                Assert.StartsWith("=== Pending Uploads ===", screen);
+                Assert.Contains("<Upload All> (disabled)", screen);
+                Assert.Contains("Row: 2026 | RENEWAL | Pending to revert  {Revert to Draft, Delete}", screen);
+                Assert.Contains("Pending to send", screen);
 
-            screen = TestPhone.Do("action " + TestPhone.Find("Pending to revert") + " Revert to Draft");
-            Assert.DoesNotContain("Pending to revert", screen);
-            Assert.Equal(raldevex_settings.STATUS_DRAFT, TestPhone.StoredGoal(revert.id).Status);
+                screen = TestPhone.Do("action " + TestPhone.Find("Pending to revert") + " Revert to Draft");
+                Assert.DoesNotContain("Pending to revert", screen);
+                Assert.Equal(raldevex_settings.STATUS_DRAFT, TestPhone.StoredGoal(revert.id).Status);
 
-            screen = TestPhone.Do("action " + TestPhone.Find("Pending to delete") + " Delete");
-            Assert.DoesNotContain("Pending to delete", screen);
-            Assert.Null(TestPhone.StoredGoal(delete.id));
+                screen = TestPhone.Do("action " + TestPhone.Find("Pending to delete") + " Delete");
+                Assert.DoesNotContain("Pending to delete", screen);
+                Assert.Null(TestPhone.StoredGoal(delete.id));
 
-            TestPhone.Tap("<Upload All>");
-            screen = TestPhone.WaitFor(() => TestPhone.StoredGoal(send.id).Status == raldevex_settings.STATUS_UPLOADED
-                && !App.StatsViewModel.Goals_sending_list.Any(goal => goal.id == send.id));
-            Assert.Equal(raldevex_settings.SENDSTATUS_SUCCESS, TestPhone.StoredGoal(send.id).SendStatus);
-            App.Raldevex_Auth.clean_delete_goal(revert.id);
+                Assert.Contains("<Upload All>\n", TestPhone.Do("online"));
+                TestPhone.Tap("<Upload All>");
+                screen = TestPhone.WaitFor(() => TestPhone.StoredGoal(send.id).Status == raldevex_settings.STATUS_SUBMITTED
+                    && Convert.ToDecimal(App.StatsViewModel.Stats_submitted_records) == submittedRecords + 1);
+                Assert.DoesNotContain("Row:", screen);
+                Assert.Contains(submittedRecords + 1 + " / (3 minimum)", TestPhone.Tap("[Home]"));
+                App.Raldevex_Auth.clean_delete_goal(revert.id);
+            }
+            finally
+            {
+                TestPhone.SignOut();
+                TestPhone.Do("online");
+            }
         }
 
         // Job 16: with no answer from the portal a record stays pending, marked as failed.

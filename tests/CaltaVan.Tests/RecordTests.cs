@@ -17,7 +17,7 @@ namespace CaltaVan.Tests
         static Goal CurrentGoal => TestPhone.StoredGoal(App.GoalViewModel.Cur_goal.id);
 
         // From the record page: a new activity with its type, details and hours, saved.
-        static string AddActivity(string details, string accreditedHours, string nonaccreditedHours, bool takePicture = false)
+        internal static string AddActivity(string details, string accreditedHours, string nonaccreditedHours, bool takePicture = false)
         {
             TestPhone.Tap("<Add New Activity>");
             TestPhone.Pick("Type of Learning Activity:", "Live program");

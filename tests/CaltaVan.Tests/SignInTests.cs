@@ -25,16 +25,11 @@ namespace CaltaVan.Tests
             Assert.Contains("Incorrect Username or Password.", SignInExpectingAlert(TestPhone.FullUser, "wrong"));
             TestPhone.Do("1");
 
-            App.connectivity_is_connected = false;
-            try
-            {
-                Assert.Contains("No Internet Connection!", SignInExpectingAlert(TestPhone.FullUser, TestPhone.FullPassword));
-            }
-            finally
-            {
-                App.connectivity_is_connected = true;
-            }
+            TestPhone.Do("offline");
+            string screen = SignInExpectingAlert(TestPhone.FullUser, TestPhone.FullPassword);
             TestPhone.Do("1");
+            TestPhone.Do("online");
+            Assert.Contains("No Internet Connection!", screen);
             Assert.Null(raldevex_auth.CurrentEmployee);
         }
 
