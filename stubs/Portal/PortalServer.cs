@@ -1,7 +1,9 @@
 // Stand-in for the board's portal web service, as PROTOCOL.md describes it. Members, their passwords
-// and cycles, and the records the portal already holds come from members.json beside it. It checks
-// passwords, gives and spends nonces, issues and checks tokens, keeps uploaded records and files,
-// and computes the statistics from the records it holds. It starts the time server too.
+// and cycles, and the records the portal holds at its first start come from members.json beside it.
+// It checks passwords, gives and spends nonces, issues and checks tokens, keeps uploaded records and
+// files, and computes the statistics from the records it holds. Its sessions, records and files last
+// across restarts in a folder of its own: PORTAL_HOME, else ~/.caltavan-portal. It starts the time
+// server too.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -71,11 +73,18 @@ namespace CaltaVan.Portal
         }
 
         // The member's newest tokens: each sign-in replaces them.
-        class Session
+        public class Session
         {
-            public string AToken;
-            public string PToken;
-            public DateTime Issued;
+            public string AToken { get; set; }
+            public string PToken { get; set; }
+            public DateTime Issued { get; set; }
+        }
+
+        // What lasts across restarts: each member's session and the records held for each member.
+        public class State
+        {
+            public ConcurrentDictionary<string, Session> sessions { get; set; } = new ConcurrentDictionary<string, Session>();
+            public Dictionary<string, List<Record>> records { get; set; } = new Dictionary<string, List<Record>>();
         }
 
         const string Base = "/portal_app/";
@@ -83,15 +92,30 @@ namespace CaltaVan.Portal
         static readonly JsonSerializerOptions json = new JsonSerializerOptions { PropertyNamingPolicy = null };
 
         readonly Data data;
-        readonly string uploadFolder = Directory.CreateTempSubdirectory("caltavan-portal").FullName;
+        readonly string stateFile;
+        readonly string uploadFolder;
         readonly ConcurrentDictionary<string, DateTime> nonces = new ConcurrentDictionary<string, DateTime>();
-        readonly ConcurrentDictionary<string, Session> sessions = new ConcurrentDictionary<string, Session>();
+        readonly ConcurrentDictionary<string, Session> sessions;
         WebApplication app;
         NtpServer timeServer;
 
+        // The members come from members.json; the sessions and the members' records from the state
+        // kept in the portal's folder, once there is one.
         PortalServer(Data data)
         {
             this.data = data;
+            string home = Environment.GetEnvironmentVariable("PORTAL_HOME");
+            if (string.IsNullOrEmpty(home))
+                home = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".caltavan-portal");
+            uploadFolder = Directory.CreateDirectory(Path.Combine(home, "files")).FullName;
+            stateFile = Path.Combine(home, "state.json");
+            State state = File.Exists(stateFile) ? JsonSerializer.Deserialize<State>(File.ReadAllText(stateFile), json) : new State();
+            sessions = state.sessions;
+            foreach (Member member in data.members)
+            {
+                if (state.records.TryGetValue(member.MemberNo, out List<Record> records))
+                    member.records = records;
+            }
         }
 
         /// <summary>The address the app's portal_url points at, ending in "portal_app/".</summary>
@@ -141,6 +165,7 @@ namespace CaltaVan.Portal
 
                 Session session = new Session { AToken = NewToken(), PToken = NewToken(), Issued = DateTime.Now };
                 sessions[member.MemberNo] = session;
+                SaveState();
                 return Answer(new
                 {
                     status = "OK",
@@ -214,6 +239,7 @@ namespace CaltaVan.Portal
                     member.records.RemoveAll(r => r.device_id == record.device_id && r.goal_id == record.goal_id);
                     member.records.Add(record);
                 }
+                SaveState();
                 return Answer(new { status, files });
             });
 
@@ -230,6 +256,20 @@ namespace CaltaVan.Portal
         }
 
         static IResult Answer(object body) => Results.Json(body, json);
+
+        void SaveState()
+        {
+            lock (data)
+            {
+                State state = new State { sessions = sessions };
+                foreach (Member member in data.members)
+                {
+                    lock (member.records)
+                        state.records[member.MemberNo] = member.records.ToList();
+                }
+                File.WriteAllText(stateFile, JsonSerializer.Serialize(state, json));
+            }
+        }
 
         static string NewToken() => Convert.ToHexString(RandomNumberGenerator.GetBytes(24));
 

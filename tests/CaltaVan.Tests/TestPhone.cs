@@ -13,7 +13,8 @@ namespace CaltaVan.Tests
 {
     /// <summary>
     /// The app keeps its state in statics, so every test shares one phone storage folder, one
-    /// portal stand-in on a free port and the phone stand-in that runs App, as the program does.
+    /// portal stand-in on a free port with its own folder, and the phone stand-in that runs App, as
+    /// the program does.
     /// </summary>
     static class TestPhone
     {
@@ -24,6 +25,7 @@ namespace CaltaVan.Tests
         static readonly Lazy<PortalServer> portal = new Lazy<PortalServer>(() =>
         {
             Environment.SetEnvironmentVariable("PHONE_HOME", Directory.CreateTempSubdirectory("caltavan-tests").FullName);
+            Environment.SetEnvironmentVariable("PORTAL_HOME", Directory.CreateTempSubdirectory("caltavan-tests-portal").FullName);
             return PortalServer.Start(0);
         });
         static CaltaVan.Phone.Phone phone;
