@@ -37,19 +37,16 @@ namespace Plugin.Media
 
     public class MediaImplementation
     {
-        static readonly string[] pictureExtensions = { ".jpg", ".gif", ".png" };
-
         public bool IsCameraAvailable => true;
         public bool IsTakePhotoSupported => true;
         public bool IsPickPhotoSupported => true;
 
         public Task<bool> Initialize() => Task.FromResult(true);
 
-        // The newest picture of the gallery, copied into the cache folder; null when there is none.
+        // The newest file of the gallery, whatever its type, copied into the cache folder; null when there is none.
         public Task<MediaFile> PickPhotoAsync()
         {
             FileInfo newest = new DirectoryInfo(PhoneStorage.Folder("Pictures")).GetFiles()
-                .Where(file => pictureExtensions.Contains(file.Extension.ToLowerInvariant()))
                 .OrderByDescending(file => file.LastWriteTimeUtc)
                 .FirstOrDefault();
             if (newest == null)

@@ -117,7 +117,9 @@ namespace CaltaVan.Tests
 
             Assert.Contains("Failed to get picked Photo !", TestPhone.Tap("<Select Picture>"));
             TestPhone.Do("1");
-            File.WriteAllText(Path.Combine(gallery.FullName, "notes.txt"), "not a picture");
+            File.WriteAllText(Path.Combine(gallery.FullName, "scan.bmp"), "picture");
+            Assert.Contains("Unsupported Image Type", TestPhone.Tap("<Select Picture>"));
+            TestPhone.Do("1");
             File.WriteAllText(Path.Combine(gallery.FullName, "scan.png"), "picture");
             string screen = TestPhone.Tap("<Select Picture>");
             Assert.Contains("Row: PDAPMobile_app_scan.png", screen);
