@@ -375,10 +375,10 @@ namespace CaltaVan {
                     }
                     else
                     {
-                        // The return value of save is not checked, so the page closes even when
-                        // the save fails and shows its error alert.
-                        save();
-                        await Navigation.PopAsync();
+                        // The page closes only when the save succeeds; a failed save shows its
+                        // error alert and keeps the edits here to correct and retry.
+                        if (save() > 0)
+                            await Navigation.PopAsync();
                     }
                 }
                 catch (Exception) { }

@@ -61,7 +61,8 @@ namespace CaltaVan
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 Spacing = raldevex_settings.stacklayout_h_spacing,
                 Children = {
-                    titleLabel
+                    titleLabel,
+                    titleCountLabel
                 }
             };
 
@@ -142,6 +143,7 @@ namespace CaltaVan
 
                         //Push them to the settings screen to change the permission(s)
                         CrossPermissions.Current.OpenAppSettings();
+                        return;
                     }
 
                     // disable the button
@@ -262,7 +264,7 @@ namespace CaltaVan
                     var pic_fullfilename = Path.Combine(tmp_documentsFolder.FullName, pic_filename);
                     // MoveTo moves the picked file instead of copying it, so the original path no
                     // longer holds the image afterwards. It throws if the target already exists;
-                    // the catch below then swallows the error and no DocFile is saved.
+                    // the catch below then tells the user, and no DocFile is saved.
                     imageFileInfo.MoveTo(pic_fullfilename);
 
                     // save fileinfo to database storage
@@ -291,6 +293,10 @@ namespace CaltaVan
                 }
                 catch (Exception)
                 {
+                    if (activityPage != null)
+                    {
+                        await activityPage.DisplayAlert("Error", "Failed to save picked picture, please try again !", "OK");
+                    }
                 }
 
                 // enable the button
@@ -340,6 +346,7 @@ namespace CaltaVan
 
                         //Push them to the settings screen to change the permission(s)
                         CrossPermissions.Current.OpenAppSettings();
+                        return;
                     }
 
                     // disable the button
@@ -449,7 +456,7 @@ namespace CaltaVan
                     }
                     var pic_fullfilename = Path.Combine(tmp_documentsFolder.FullName, pic_filename);
                     // This moves the captured file out of the plugin's folder into the documents
-                    // folder. A name collision throws, and the catch below swallows it.
+                    // folder. A name collision throws, and the catch below tells the user.
                     imageFileInfo.MoveTo(pic_fullfilename);
 
                     // save fileinfo to database storage
@@ -478,6 +485,10 @@ namespace CaltaVan
                 }
                 catch (Exception)
                 {
+                    if (activityPage != null)
+                    {
+                        await activityPage.DisplayAlert("Error", "Failed to save taken picture, please try again !", "OK");
+                    }
                 }
 
                 // enable the button
