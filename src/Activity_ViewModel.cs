@@ -175,11 +175,10 @@ namespace CaltaVan
                     return cur_employee.emp_category;
                 return raldevex_settings.CYCLETYPE_FULL;
             }
-            // The value is stored only when the employee already has a non-empty category, so a
-            // missing category stays missing.
+            // With no employee the assigned value is dropped.
             set
             {
-                if (cur_employee != null && !string.IsNullOrEmpty(cur_employee.emp_category))
+                if (cur_employee != null)
                 {
                     cur_employee.emp_category = value;
                     OnPropertyChanged("Cur_emp_category");
@@ -244,7 +243,7 @@ namespace CaltaVan
 
                 // Cycle values are shown only when the cycle's MemberNo matches the current
                 // employee. This keeps another member's cycle off the screen.
-                if (cur_employee != null && cur_cycle != null && cur_employee.MemberNo.Equals(cur_cycle.MemberNo) && !string.IsNullOrEmpty(cur_cycle.CycleType))
+                if (cur_employee != null && cur_cycle != null && string.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) && !string.IsNullOrEmpty(cur_cycle.CycleType))
                     return cur_cycle.CycleType;
                 return string.Empty;
             }
@@ -272,7 +271,7 @@ namespace CaltaVan
                 if (cur_cycle == null)
                     reload_cycle();
 
-                if (cur_employee != null && cur_cycle != null && cur_employee.MemberNo.Equals(cur_cycle.MemberNo) && !string.IsNullOrEmpty(cur_cycle.PlanStatus))
+                if (cur_employee != null && cur_cycle != null && string.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) && !string.IsNullOrEmpty(cur_cycle.PlanStatus))
                     return cur_cycle.PlanStatus;
                 return string.Empty;
             }
@@ -284,7 +283,7 @@ namespace CaltaVan
                 if (cur_cycle == null)
                     reload_cycle();
 
-                if (cur_employee != null && cur_cycle != null && cur_employee.MemberNo.Equals(cur_cycle.MemberNo) && !string.IsNullOrEmpty(cur_cycle.LR_StepStatus))
+                if (cur_employee != null && cur_cycle != null && string.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) && !string.IsNullOrEmpty(cur_cycle.LR_StepStatus))
                     return cur_cycle.LR_StepStatus;
                 return string.Empty;
             }
@@ -298,7 +297,7 @@ namespace CaltaVan
 
                 // Years before 2013, or no matching cycle, are reported as -1, so views can tell
                 // that no year is known.
-                if (cur_employee != null && cur_cycle != null && cur_employee.MemberNo.Equals(cur_cycle.MemberNo) && cur_cycle.Year >= 2013)
+                if (cur_employee != null && cur_cycle != null && string.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) && cur_cycle.Year >= 2013)
                     return cur_cycle.Year;
                 return -1;
             }
@@ -311,7 +310,7 @@ namespace CaltaVan
                     reload_cycle();
 
                 // A negative value, or no matching cycle, is reported as -1.
-                if (cur_employee != null && cur_cycle != null && cur_employee.MemberNo.Equals(cur_cycle.MemberNo) && cur_cycle.YearsOutOfPractice >= 0)
+                if (cur_employee != null && cur_cycle != null && string.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) && cur_cycle.YearsOutOfPractice >= 0)
                     return cur_cycle.YearsOutOfPractice;
                 return -1;
             }
@@ -325,7 +324,7 @@ namespace CaltaVan
 
                 // DateTime.MinValue stands for "no date". The matching _title property turns it
                 // into an empty string.
-                if (cur_employee != null && cur_cycle != null && cur_employee.MemberNo.Equals(cur_cycle.MemberNo) && cur_cycle.StartDate > DateTime.MinValue)
+                if (cur_employee != null && cur_cycle != null && string.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) && cur_cycle.StartDate > DateTime.MinValue)
                     return cur_cycle.StartDate;
                 return DateTime.MinValue;
             }
@@ -351,7 +350,7 @@ namespace CaltaVan
                 if (cur_cycle == null)
                     reload_cycle();
 
-                if (cur_employee != null && cur_cycle != null && cur_employee.MemberNo.Equals(cur_cycle.MemberNo) && cur_cycle.DeadlineDate > DateTime.MinValue)
+                if (cur_employee != null && cur_cycle != null && string.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) && cur_cycle.DeadlineDate > DateTime.MinValue)
                     return cur_cycle.DeadlineDate;
                 return DateTime.MinValue;
             }
@@ -377,7 +376,7 @@ namespace CaltaVan
                 if (cur_cycle == null)
                     reload_cycle();
 
-                if (cur_employee != null && cur_cycle != null && cur_employee.MemberNo.Equals(cur_cycle.MemberNo) && cur_cycle.OverdueDate > DateTime.MinValue)
+                if (cur_employee != null && cur_cycle != null && string.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) && cur_cycle.OverdueDate > DateTime.MinValue)
                     return cur_cycle.OverdueDate;
                 return DateTime.MinValue;
             }
@@ -402,7 +401,7 @@ namespace CaltaVan
                 if (cur_cycle == null)
                     reload_cycle();
 
-                if (cur_employee != null && cur_cycle != null && cur_employee.MemberNo.Equals(cur_cycle.MemberNo) && cur_cycle.ExtensionDate > DateTime.MinValue)
+                if (cur_employee != null && cur_cycle != null && string.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) && cur_cycle.ExtensionDate > DateTime.MinValue)
                     return cur_cycle.ExtensionDate;
                 return DateTime.MinValue;
             }
@@ -431,10 +430,22 @@ namespace CaltaVan
                 else
                     return null;
             }
+            // Replacing the activity notifies every Cur_activity__ field property too, so bound
+            // views show the new activity's values. A new field property needs its name added here.
             set
             {
                 cur_activity = value;
                 OnPropertyChanged("Cur_activity");
+                OnPropertyChanged("Cur_activity__Year");
+                OnPropertyChanged("Cur_activity__Activity_type_index");
+                OnPropertyChanged("Cur_activity__Cycle_Type_Title");
+                OnPropertyChanged("Cur_activity__Course_title");
+                OnPropertyChanged("Cur_activity__Provider");
+                OnPropertyChanged("Cur_activity__CEUs");
+                OnPropertyChanged("Cur_activity__Details");
+                OnPropertyChanged("Cur_activity__CompletedDate");
+                OnPropertyChanged("Cur_activity__Accredited_hours");
+                OnPropertyChanged("Cur_activity__Nonaccredited_hours");
             }
         }
         /// <summary>

@@ -174,11 +174,10 @@ namespace CaltaVan
                 else
                     return raldevex_settings.CYCLETYPE_FULL;
             }
-            // Writes only over an existing non-empty category; with no employee or an empty
-            // category the assigned value is dropped silently.
+            // With no employee the assigned value is dropped silently.
             set
             {
-                if (cur_employee != null && !String.IsNullOrEmpty(cur_employee.emp_category))
+                if (cur_employee != null)
                 {
                     cur_employee.emp_category = value;
 
@@ -243,8 +242,7 @@ namespace CaltaVan
 
         /// <summary>
         /// The cycle's values are shown only when it belongs to the signed-in member; a cycle for
-        /// another member reads as empty. MemberNo.Equals throws if the employee's MemberNo is
-        /// null.
+        /// another member reads as empty.
         /// </summary>
         public String Cur_cycle_CycleType
         {
@@ -254,7 +252,7 @@ namespace CaltaVan
                     reload_cycle();
 
                 if (cur_employee != null && cur_cycle != null && 
-                    cur_employee.MemberNo.Equals(cur_cycle.MemberNo) && 
+                    String.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) && 
                     !String.IsNullOrEmpty(cur_cycle.CycleType))
                     return cur_cycle.CycleType;
                 else
@@ -289,7 +287,7 @@ namespace CaltaVan
                     reload_cycle();
 
                 if (cur_employee != null && cur_cycle != null &&
-                    cur_employee.MemberNo.Equals(cur_cycle.MemberNo) &&
+                    String.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) &&
                     !String.IsNullOrEmpty(cur_cycle.PlanStatus))
                     return cur_cycle.PlanStatus;
                 else
@@ -305,7 +303,7 @@ namespace CaltaVan
                     reload_cycle();
 
                 if (cur_employee != null && cur_cycle != null &&
-                    cur_employee.MemberNo.Equals(cur_cycle.MemberNo) &&
+                    String.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) &&
                     !String.IsNullOrEmpty(cur_cycle.LR_StepStatus))
                     return cur_cycle.LR_StepStatus;
                 else
@@ -324,7 +322,7 @@ namespace CaltaVan
                     reload_cycle();
 
                 if (cur_employee != null && cur_cycle != null &&
-                    cur_employee.MemberNo.Equals(cur_cycle.MemberNo) &&
+                    String.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) &&
                     cur_cycle.Year >= 2013)
                     return cur_cycle.Year;
                 else
@@ -343,7 +341,7 @@ namespace CaltaVan
                     reload_cycle();
 
                 if (cur_employee != null && cur_cycle != null &&
-                    cur_employee.MemberNo.Equals(cur_cycle.MemberNo) &&
+                    String.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) &&
                     cur_cycle.YearsOutOfPractice >= 0)
                     return cur_cycle.YearsOutOfPractice;
                 else
@@ -363,7 +361,7 @@ namespace CaltaVan
                     reload_cycle();
 
                 if (cur_employee != null && cur_cycle != null &&
-                    cur_employee.MemberNo.Equals(cur_cycle.MemberNo) &&
+                    String.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) &&
                     cur_cycle.StartDate > DateTime.MinValue)
                     return cur_cycle.StartDate;
                 else
@@ -397,7 +395,7 @@ namespace CaltaVan
                     reload_cycle();
 
                 if (cur_employee != null && cur_cycle != null &&
-                    cur_employee.MemberNo.Equals(cur_cycle.MemberNo) &&
+                    String.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) &&
                     cur_cycle.DeadlineDate > DateTime.MinValue)
                     return cur_cycle.DeadlineDate;
                 else
@@ -427,7 +425,7 @@ namespace CaltaVan
                     reload_cycle();
 
                 if (cur_employee != null && cur_cycle != null &&
-                    cur_employee.MemberNo.Equals(cur_cycle.MemberNo) &&
+                    String.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) &&
                     cur_cycle.OverdueDate > DateTime.MinValue)
                     return cur_cycle.OverdueDate;
                 else
@@ -457,7 +455,7 @@ namespace CaltaVan
                     reload_cycle();
 
                 if (cur_employee != null && cur_cycle != null &&
-                    cur_employee.MemberNo.Equals(cur_cycle.MemberNo) &&
+                    String.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) &&
                     cur_cycle.ExtensionDate > DateTime.MinValue)
                     return cur_cycle.ExtensionDate;
                 else
@@ -493,12 +491,29 @@ namespace CaltaVan
                 else
                     return null;
             }
-            // Replacing the goal notifies only Cur_goal; the Cur_goal__ field properties raise no
-            // change notice, so views bound to them keep their old values.
+            // Replacing the goal notifies Cur_goal and every Cur_goal__ field property, so bound
+            // views show the new goal's values. A new field property needs its name added here.
             set
             {
                 cur_goal = value;
                 OnPropertyChanged("Cur_goal");
+                OnPropertyChanged("Cur_goal__Year");
+                OnPropertyChanged("Cur_goal__Cycle_Type_Title");
+                OnPropertyChanged("Cur_goal__Goal_details");
+                OnPropertyChanged("Cur_goal__Motivation_type");
+                OnPropertyChanged("Cur_goal__Motivation_type_index");
+                OnPropertyChanged("Cur_goal__Motivation_other");
+                OnPropertyChanged("Cur_goal__Reflect_relation_details");
+                OnPropertyChanged("Cur_goal__Reflect_future_details");
+                OnPropertyChanged("Cur_goal__Reflect_notes_details");
+                OnPropertyChanged("Cur_goal__IsUseAsExample_index");
+                OnPropertyChanged("Cur_goal__Accredited_hours");
+                OnPropertyChanged("Cur_goal__Nonaccredited_hours");
+                OnPropertyChanged("Cur_goal__Upload_type");
+                OnPropertyChanged("Cur_goal__Status");
+                OnPropertyChanged("Cur_goal__StatusDate");
+                OnPropertyChanged("Cur_goal__SendStatus");
+                OnPropertyChanged("Cur_goal__LastSendDate");
             }
         }
 

@@ -383,7 +383,7 @@ namespace CaltaVan
             {
                 if (this.cur_employee == null) { this.reload_currentEmployee(); }
                 if (this.cur_cycle == null) { this.reload_cycle(); }
-                if (this.cur_employee != null && this.cur_cycle != null && this.cur_employee.MemberNo.Equals(this.cur_cycle.MemberNo) && !string.IsNullOrEmpty(this.cur_cycle.CycleType))
+                if (this.cur_employee != null && this.cur_cycle != null && string.Equals(this.cur_employee.MemberNo, this.cur_cycle.MemberNo) && !string.IsNullOrEmpty(this.cur_cycle.CycleType))
                 {
                     return this.cur_cycle.CycleType;
                 }
@@ -423,7 +423,7 @@ namespace CaltaVan
                 if (this.cur_employee == null) { this.reload_currentEmployee(); }
                 if (this.cur_cycle == null) { this.reload_cycle(); }
                 var cyclestatus = this.cur_cycle;
-                if (this.cur_employee != null && this.cur_cycle != null && this.cur_employee.MemberNo.Equals(this.cur_cycle.MemberNo) && !string.IsNullOrEmpty(this.cur_cycle.PlanStatus))
+                if (this.cur_employee != null && this.cur_cycle != null && string.Equals(this.cur_employee.MemberNo, this.cur_cycle.MemberNo) && !string.IsNullOrEmpty(this.cur_cycle.PlanStatus))
                 {
                     return this.cur_cycle.PlanStatus.ToLower();
                 }
@@ -441,7 +441,7 @@ namespace CaltaVan
                 if (this.cur_employee == null) { this.reload_currentEmployee(); }
                 if (this.cur_cycle == null) { this.reload_cycle(); }
                 var cyclestatus = this.cur_cycle;
-                if (this.cur_employee != null && this.cur_cycle != null && this.cur_employee.MemberNo.Equals(this.cur_cycle.MemberNo) && !string.IsNullOrEmpty(this.cur_cycle.LR_StepStatus))
+                if (this.cur_employee != null && this.cur_cycle != null && string.Equals(this.cur_employee.MemberNo, this.cur_cycle.MemberNo) && !string.IsNullOrEmpty(this.cur_cycle.LR_StepStatus))
                 {
                     return this.cur_cycle.LR_StepStatus.ToLower();
                 }
@@ -458,7 +458,7 @@ namespace CaltaVan
             {
                 if (this.cur_employee == null) { this.reload_currentEmployee(); }
                 if (this.cur_cycle == null) { this.reload_cycle(); }
-                if (this.cur_employee != null && this.cur_cycle != null && this.cur_employee.MemberNo.Equals(this.cur_cycle.MemberNo) && this.cur_cycle.Year >= 2013)
+                if (this.cur_employee != null && this.cur_cycle != null && string.Equals(this.cur_employee.MemberNo, this.cur_cycle.MemberNo) && this.cur_cycle.Year >= 2013)
                 {
                     return this.cur_cycle.Year;
                 }
@@ -474,7 +474,7 @@ namespace CaltaVan
             {
                 if (this.cur_employee == null) { this.reload_currentEmployee(); }
                 if (this.cur_cycle == null) { this.reload_cycle(); }
-                if (this.cur_employee != null && this.cur_cycle != null && this.cur_employee.MemberNo.Equals(this.cur_cycle.MemberNo) && this.cur_cycle.YearsOutOfPractice >= 0)
+                if (this.cur_employee != null && this.cur_cycle != null && string.Equals(this.cur_employee.MemberNo, this.cur_cycle.MemberNo) && this.cur_cycle.YearsOutOfPractice >= 0)
                 {
                     return this.cur_cycle.YearsOutOfPractice;
                 }
@@ -491,7 +491,7 @@ namespace CaltaVan
             {
                 if (this.cur_employee == null) { this.reload_currentEmployee(); }
                 if (this.cur_cycle == null) { this.reload_cycle(); }
-                if (this.cur_employee != null && this.cur_cycle != null && this.cur_employee.MemberNo.Equals(this.cur_cycle.MemberNo) && this.cur_cycle.YearsOutOfPractice >= 0)
+                if (this.cur_employee != null && this.cur_cycle != null && string.Equals(this.cur_employee.MemberNo, this.cur_cycle.MemberNo) && this.cur_cycle.YearsOutOfPractice >= 0)
                 {
                     return true;
                 }
@@ -508,7 +508,7 @@ namespace CaltaVan
             {
                 if (this.cur_employee == null) { this.reload_currentEmployee(); }
                 if (this.cur_cycle == null) { this.reload_cycle(); }
-                if (this.cur_employee != null && this.cur_cycle != null && this.cur_employee.MemberNo.Equals(this.cur_cycle.MemberNo) && this.cur_cycle.StartDate > DateTime.MinValue)
+                if (this.cur_employee != null && this.cur_cycle != null && string.Equals(this.cur_employee.MemberNo, this.cur_cycle.MemberNo) && this.cur_cycle.StartDate > DateTime.MinValue)
                 {
                     return this.cur_cycle.StartDate;
                 }
@@ -537,7 +537,7 @@ namespace CaltaVan
             {
                 if (this.cur_employee == null) { this.reload_currentEmployee(); }
                 if (this.cur_cycle == null) { this.reload_cycle(); }
-                if (this.cur_employee != null && this.cur_cycle != null && this.cur_employee.MemberNo.Equals(this.cur_cycle.MemberNo) && this.cur_cycle.DeadlineDate > DateTime.MinValue)
+                if (this.cur_employee != null && this.cur_cycle != null && string.Equals(this.cur_employee.MemberNo, this.cur_cycle.MemberNo) && this.cur_cycle.DeadlineDate > DateTime.MinValue)
                 {
                     return this.cur_cycle.DeadlineDate;
                 }
@@ -569,7 +569,7 @@ namespace CaltaVan
                 if (this.cur_cycle == null) { this.reload_cycle(); }
                 // The cycle type is compared directly here, so a null CycleType on a matching
                 // cycle would throw instead of hiding the label.
-                if (this.cur_employee != null && this.cur_cycle != null && this.cur_employee.MemberNo.Equals(this.cur_cycle.MemberNo) && this.cur_cycle.CycleType.Equals(raldevex_settings.CYCLETYPE_FULL))
+                if (this.cur_employee != null && this.cur_cycle != null && string.Equals(this.cur_employee.MemberNo, this.cur_cycle.MemberNo) && this.cur_cycle.CycleType.Equals(raldevex_settings.CYCLETYPE_FULL))
                 {
                     return true;
                 }
@@ -582,7 +582,7 @@ namespace CaltaVan
             {
                 if (this.cur_employee == null) { this.reload_currentEmployee(); }
                 if (this.cur_cycle == null) { this.reload_cycle(); }
-                if (this.cur_employee != null && this.cur_cycle != null && this.cur_employee.MemberNo.Equals(this.cur_cycle.MemberNo) && this.cur_cycle.OverdueDate > DateTime.MinValue)
+                if (this.cur_employee != null && this.cur_cycle != null && string.Equals(this.cur_employee.MemberNo, this.cur_cycle.MemberNo) && this.cur_cycle.OverdueDate > DateTime.MinValue)
                 {
                     return this.cur_cycle.OverdueDate;
                 }
@@ -608,7 +608,7 @@ namespace CaltaVan
             {
                 if (this.cur_employee == null) { this.reload_currentEmployee(); }
                 if (this.cur_cycle == null) { this.reload_cycle(); }
-                if (this.cur_employee != null && this.cur_cycle != null && this.cur_employee.MemberNo.Equals(this.cur_cycle.MemberNo) && this.cur_cycle.ExtensionDate > DateTime.MinValue)
+                if (this.cur_employee != null && this.cur_cycle != null && string.Equals(this.cur_employee.MemberNo, this.cur_cycle.MemberNo) && this.cur_cycle.ExtensionDate > DateTime.MinValue)
                 {
                     return this.cur_cycle.ExtensionDate;
                 }
@@ -637,7 +637,7 @@ namespace CaltaVan
             {
                 if (this.cur_employee == null) { this.reload_currentEmployee(); }
                 if (this.cur_cycle == null) { this.reload_cycle(); }
-                if (this.cur_employee != null && this.cur_cycle != null && this.cur_employee.MemberNo.Equals(this.cur_cycle.MemberNo) && this.cur_cycle.ExtensionDate > DateTime.MinValue)
+                if (this.cur_employee != null && this.cur_cycle != null && string.Equals(this.cur_employee.MemberNo, this.cur_cycle.MemberNo) && this.cur_cycle.ExtensionDate > DateTime.MinValue)
                 {
                     return true;
                 }
