@@ -99,7 +99,7 @@ namespace CaltaVan
             // The whole Goal is passed as the command parameter, although the handlers read the
             // goal from BindingContext.
             revert.SetBinding(MenuItem.CommandParameterProperty, new Binding("."));
-            revert.Clicked += (sender, ev) =>
+            revert.Clicked += async (sender, ev) =>
             {
                 try
                 {
@@ -122,25 +122,27 @@ namespace CaltaVan
                         {
                             rowselecteditem.Status = raldevex_settings.STATUS_DRAFT;
                             rowselecteditem.SendStatus = raldevex_settings.SENDSTATUS_EMPTY;
-                            // SaveItem returns the number of rows written; the pending list is
-                            // reloaded only when at least one row changed.
+                            // The pending list is reloaded from storage either way, so a goal
+                            // that failed to save shows as pending again, and the user is told.
                             int result = App.DatabaseGoal.SaveItem(rowselecteditem);
-                            if (result > 0)
+                            App.StatsViewModel.reload_pending();
+                            if (result <= 0)
                             {
-                                App.StatsViewModel.reload_pending();
+                                await Application.Current.MainPage.DisplayAlert("ERROR", "Failed to Save.", "OK");
                             }
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
+                    await Application.Current.MainPage.DisplayAlert("ERROR", "Failed to Save.", "OK");
                 }
             };
 
             //Action to delete goal
             var delete = new MenuItem { IsDestructive = true, Text = "Delete" };
             delete.SetBinding(MenuItem.CommandParameterProperty, new Binding("."));
-            delete.Clicked += (sender, ev) =>
+            delete.Clicked += async (sender, ev) =>
             {
                 try
                 {
@@ -173,8 +175,9 @@ namespace CaltaVan
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
+                    await Application.Current.MainPage.DisplayAlert("ERROR", "Failed to Delete.", "OK");
                 }
             };
 

@@ -12,6 +12,7 @@ namespace CaltaVan
     {
         public ListView listView;
         Button submitButton;
+        EventHandler<ConnectivityChangedEventArgs> connectivityChanged;
         public PendingPage()
         {
             this.BackgroundColor = raldevex_settings.page_bgcolor;
@@ -22,8 +23,8 @@ namespace CaltaVan
 
             // Only a change to internet access while the app flag also reports connected re-checks
             // the button; losing the connection does not disable it here, only the next re-check
-            // does.
-            Connectivity.ConnectivityChanged += (sender, args) =>
+            // does. The page listens only while it is shown (OnAppearing to OnDisappearing).
+            connectivityChanged = (sender, args) =>
             {
                 if (args.NetworkAccess == NetworkAccess.Internet && App.connectivity_is_connected)
                 {
@@ -243,6 +244,7 @@ namespace CaltaVan
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            Connectivity.ConnectivityChanged += connectivityChanged;
 
             try
             {
@@ -276,6 +278,11 @@ namespace CaltaVan
             catch (Exception)
             {
             }
+        }
+        protected override void OnDisappearing()
+        {
+            Connectivity.ConnectivityChanged -= connectivityChanged;
+            base.OnDisappearing();
         }
         protected override void OnBindingContextChanged()
         {
