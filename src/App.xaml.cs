@@ -562,9 +562,17 @@ namespace CaltaVan
                 {
 
                     // These reloads run before mainNavigation is shown, so its pages open with
-                    // current data.
-                    StatsViewModel.reload();
-                    GoalViewModel.reload();
+                    // current data. A failure is reported on the page chosen below, and the start
+                    // goes on to choose that page and start the services.
+                    try
+                    {
+                        StatsViewModel.reload();
+                        GoalViewModel.reload();
+                    }
+                    catch (Exception)
+                    {
+                        Device.BeginInvokeOnMainThread(() => Current.MainPage.DisplayAlert("ERROR", "Failed to load your data.", "OK"));
+                    }
                
 
                     if (Raldevex_Auth.hasAToken_currentEmployee())

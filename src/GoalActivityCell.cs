@@ -66,6 +66,7 @@ namespace CaltaVan
                     }
                 }
                 catch (Exception) {
+                    Xamarin.Forms.Application.Current.MainPage.DisplayAlert("ERROR", "Failed to Delete.", "OK");
                 }
             };
 

@@ -190,6 +190,11 @@ namespace CaltaVan
                 }
                 catch (System.Exception ex)
                 {
+                    ((ListView)sender).SelectedItem = null;
+                    if (goalPage != null)
+                    {
+                        goalPage.DisplayAlert("Error", "Failed to open activity.", "OK");
+                    }
                 }
             };
 
@@ -291,6 +296,10 @@ namespace CaltaVan
                 }
                 catch (System.Exception ex)
                 {
+                    if (goalPage != null)
+                    {
+                        await goalPage.DisplayAlert("Error", "Failed to add activity.", "OK");
+                    }
                 }
 
                 // Runs after both success and a caught exception, so the button never stays

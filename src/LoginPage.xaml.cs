@@ -155,6 +155,7 @@ namespace CaltaVan
                             }
                             catch (Exception ex)
                             {
+                                await DisplayAlert("ERROR", "Signed in, but failed to open your home page.", "OK");
                             }
                             // Both fields are cleared on every successful sign-in, even when
                             // navigation fails, so credentials are not left on screen if this page
@@ -172,6 +173,7 @@ namespace CaltaVan
                 }
                 catch (Exception ex)
                 {
+                    await DisplayAlert("Failed To Sign In!", "Please try again.", "Retry");
                 }
                 // Runs on every path that returns from the try, including exceptions, so the
                 // button is never left disabled.
