@@ -286,8 +286,9 @@ namespace CaltaVan {
                         // Without a signed-in member nothing is saved and the login page replaces
                         // the whole navigation stack.
                         if (raldevex_auth.CurrentEmployee != null) {
-                            save(raldevex_settings.STATUS_DRAFT);
-                            await this.Navigation.PopAsync();
+                            // A failed save keeps the page open, with its alert, to retry.
+                            if (save(raldevex_settings.STATUS_DRAFT) > 0)
+                                await this.Navigation.PopAsync();
                         } else {
                             Application.Current.MainPage = App.loginPage;
                         }
@@ -337,15 +338,15 @@ namespace CaltaVan {
                             // Otherwise it is kept as a draft and the user is told what is
                             // missing.
                             if (App.Raldevex_Auth.isFilled_goal(goal)) {
-                                // Upload/SENDING
-                                save(raldevex_settings.STATUS_SENDING);
+                                // Upload/SENDING; a failed save keeps the page open, with its alert.
+                                if (save(raldevex_settings.STATUS_SENDING) > 0) {
+                                    // The page is closed before the one-off upload sync starts, so the
+                                    // sync runs after the record has been stored as SENDING.
+                                    await this.Navigation.PopAsync();
 
-                                // The page is closed before the one-off upload sync starts, so the
-                                // sync runs after the record has been stored as SENDING.
-                                await this.Navigation.PopAsync();
-
-                                // Just sync once
-                                App.Raldevex_SyncService_upload.StartSyncOnce_upload();
+                                    // Just sync once
+                                    App.Raldevex_SyncService_upload.StartSyncOnce_upload();
+                                }
                             } else {
                                 // DRAFT
                                 save(raldevex_settings.STATUS_DRAFT);
@@ -399,13 +400,13 @@ namespace CaltaVan {
 
 
                             if (App.Raldevex_Auth.isFilled_goal(goal)) {
-                                // SUBMIT / SENDING
-                                save(raldevex_settings.STATUS_SENDING, raldevex_settings.UPLOAD_TYPE_SUBMIT);
+                                // SUBMIT / SENDING; a failed save keeps the page open, with its alert.
+                                if (save(raldevex_settings.STATUS_SENDING, raldevex_settings.UPLOAD_TYPE_SUBMIT) > 0) {
+                                    await this.Navigation.PopAsync();
 
-                                await this.Navigation.PopAsync();
-
-                                // Just sync once
-                                App.Raldevex_SyncService_upload.StartSyncOnce_upload();
+                                    // Just sync once
+                                    App.Raldevex_SyncService_upload.StartSyncOnce_upload();
+                                }
                             } else {
                                 // DRAFT
                                 save(raldevex_settings.STATUS_DRAFT);
