@@ -203,10 +203,13 @@ namespace CaltaVan
                 // The callback runs once (executeOnlyOnce = true), and the request itself is
                 // passed as the state so that it can be aborted.
                 ThreadPool.RegisterWaitForSingleObject(((IAsyncResult)asyncTask).AsyncWaitHandle, HttpTimeoutCallback, request, raldevex_settings.HTTPGET_TIMEOUT_MILLISECONDS, true);
- 
-                // This runs only when the task did not fault, so task.Result is a response. An
-                // error status makes EndGetResponse throw, which takes the OnlyOnFaulted branch
-                // instead.
+
+                // An error status makes EndGetResponse throw a WebException that carries the
+                // response: awaiting the task hands it to the catch below, which reads its code and
+                // body and disposes it. A timeout's abort has no response and leaves the table empty.
+                await asyncTask;
+
+                // This runs only when the task did not fault, so task.Result is a response.
                 await asyncTask.ContinueWith(task =>
                 {
                     using (WebResponse response = task.Result)
@@ -225,8 +228,7 @@ namespace CaltaVan
 
                 }, System.Threading.Tasks.TaskContinuationOptions.NotOnFaulted);
 
-                // This swallows the fault so a timeout or HTTP error leaves the table empty. It is
-                // also why the catch blocks below are not the path that error statuses take here.
+                // A faulted task never gets here: the await above sent its fault to the catches.
                 await asyncTask.ContinueWith(task =>
                 {
                     var ex = task.Exception.InnerException;
@@ -658,8 +660,12 @@ namespace CaltaVan
 
                 Task<WebResponse> asyncTask = Task.Factory.FromAsync<WebResponse>(request.BeginGetResponse, request.EndGetResponse, null);
                 // If the wait handle stays unsignalled past timeout_millisec, the callback aborts
-                // the request, and the faulted task is absorbed below, leaving an empty table.
+                // the request, and the fault, with no response, leaves an empty table.
                 ThreadPool.RegisterWaitForSingleObject(((IAsyncResult)asyncTask).AsyncWaitHandle, HttpTimeoutCallback, request, timeout_millisec, true);
+
+                // As in HttpGetTimeoutAsync, an error status goes with its response to the
+                // WebException catch below, which reads its code and body and disposes it.
+                await asyncTask;
 
                 await asyncTask.ContinueWith(task => 
                 {
@@ -679,8 +685,7 @@ namespace CaltaVan
 
                 }, System.Threading.Tasks.TaskContinuationOptions.NotOnFaulted);
 
-                // Faults are swallowed here, so callers see an empty table for timeouts, transport
-                // errors and HTTP error statuses alike.
+                // A faulted task never gets here: the await above sent its fault to the catches.
                 await asyncTask.ContinueWith(task =>
                 {
                     var ex = task.Exception.InnerException;

@@ -61,6 +61,19 @@ namespace CaltaVan.Tests
             Hashtable again = await raldevex_http.httpPost_loginAsync(parameters);
             Assert.Equal("OK", (string)JObject.Parse((string)first["http_response"])["status"]);
             Assert.Equal("FAILED", (string)JObject.Parse((string)again["http_response"])["status"]);
+
+            // An error status comes back with its code, and the app takes it as no sign-in.
+            Assert.Equal(404, (int)(await raldevex_http.HttpGetTimeoutAsync(raldevex_settings.portal_url + "missing", null))["http_code"]);
+            string portal = raldevex_settings.portal_url;
+            raldevex_settings.portal_url = portal + "missing/";
+            try
+            {
+                Assert.Equal(404, (int)(await raldevex_http.httpPost_loginAsync(parameters))["http_code"]);
+            }
+            finally
+            {
+                raldevex_settings.portal_url = portal;
+            }
         }
 
         [Fact]
