@@ -49,7 +49,7 @@ namespace GuerrillaNtp
 
         /// <summary>
         /// Only the first resolved address is used. If the lookup throws or returns no address, no
-        /// socket is created and the client is disposed.
+        /// socket is created, the client is disposed, and the error goes to the caller.
         /// </summary>
         public NtpClient(string host, int port = 123) 
         {
@@ -66,12 +66,13 @@ namespace GuerrillaNtp
                     endpoint = hostEndpoint;
                 }
                 else
-                    Dispose();
+                    throw new SocketException((int)SocketError.HostNotFound);
 
             }
             catch(Exception)
             {
                 Dispose();
+                throw;
             }
         }
 
@@ -113,9 +114,12 @@ namespace GuerrillaNtp
         {
             await UdpClient.SendAsync(request.Bytes, request.Bytes.Length).ConfigureAwait(false);
 
-            // The socket's ReceiveTimeout applies only to synchronous receives, so this wait has
-            // no 4000 ms limit.
-            var response = await UdpClient.ReceiveAsync().ConfigureAwait(false);
+            // The socket's ReceiveTimeout applies only to synchronous receives, so this wait is
+            // bounded by it here, and ends as a synchronous Receive does when no reply comes.
+            var receive = UdpClient.ReceiveAsync();
+            if (await Task.WhenAny(receive, Task.Delay(UdpClient.Client.ReceiveTimeout)).ConfigureAwait(false) != receive)
+                throw new SocketException((int)SocketError.TimedOut);
+            var response = await receive.ConfigureAwait(false);
 
             return new NtpPacket(response.Buffer) {
                 OriginTimestamp = request.OriginTimestamp,

@@ -1,4 +1,7 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using GuerrillaNtp;
 using Xunit;
 
@@ -37,6 +40,18 @@ namespace CaltaVan.Tests
             Assert.Equal(TimeSpan.FromSeconds(5), packet.CorrectionOffset);
             Assert.Equal(sent.AddSeconds(-60), packet.ReferenceTimestamp);
             Assert.Equal(sent, packet.OriginTimestamp);
+        }
+
+        [Fact]
+        public async Task Client_reports_a_host_it_cannot_resolve_and_a_server_that_never_answers()
+        {
+            Assert.ThrowsAny<SocketException>(() => new NtpClient("no-such-host.invalid"));
+
+            using UdpClient silent = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+            using NtpClient client = new NtpClient(IPAddress.Loopback, ((IPEndPoint)silent.Client.LocalEndPoint).Port) { Timeout = TimeSpan.FromMilliseconds(300) };
+            Task<NtpPacket> query = client.QueryAsync(new NtpPacket());
+            Assert.Same(query, await Task.WhenAny(query, Task.Delay(5000)));
+            await Assert.ThrowsAsync<SocketException>(() => query);
         }
 
         [Fact]
