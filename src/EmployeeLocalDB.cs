@@ -28,10 +28,10 @@ namespace CaltaVan
             }
             catch (SQLiteException ex)
             {
-                // A failed open leaves the connection null, so later calls throw
-                // NullReferenceException, which the SQLiteException catches do not handle.
+                // A failed open makes no store, and the error goes to the caller; the next use
+                // tries again.
                 databaseEmployee = null;
-                return;
+                throw;
             }
         }//end ctor
 
@@ -135,13 +135,15 @@ namespace CaltaVan
                         return 0;
                     }//fi
 
-                    // DeleteAll and the insert take the lock separately, so a read can run between
-                    // them and see an empty table.
-                    DeleteAll();
-
+                    // DeleteAll and the insert run under one lock and in one transaction, so no read
+                    // sees an empty table, and a failed insert keeps the member stored before.
                     lock (locker)
                     {
-                        saveResult = databaseEmployee.InsertOrReplace(employee_enc);
+                        databaseEmployee.RunInTransaction(() =>
+                        {
+                            DeleteAll();
+                            saveResult = databaseEmployee.InsertOrReplace(employee_enc);
+                        });
                     }
                     return saveResult;
                 }
