@@ -45,15 +45,13 @@ namespace CaltaVan
         {
             try
             {
-                // If opening fails the connection stays null, and later calls throw
-                // NullReferenceException, which the SQLiteException catches do not handle.
                 databaseActivity = new SQLiteConnection(DatabasePath);
                 databaseActivity.CreateTable<GoalActivity>();
             }
             catch (SQLiteException ex)
             {
-                //error
-                return;
+                //error: no store is made, and the next use tries again
+                throw;
             }
         }//end ctor
 
@@ -64,9 +62,8 @@ namespace CaltaVan
             {
                 try
                 {
-                    // The query is deferred, so it runs after the lock is released, when the
-                    // caller enumerates it.
-                    return databaseActivity.Table<GoalActivity>().Where(x => x.id_parent == id_parent).OrderBy(x => x.id);
+                    // The query runs here, inside the lock and the catch.
+                    return databaseActivity.Table<GoalActivity>().Where(x => x.id_parent == id_parent).OrderBy(x => x.id).ToList();
                 }
                 catch (SQLiteException ex)
                 {

@@ -30,8 +30,8 @@ namespace CaltaVan
             }
             catch (SQLiteException ex)
             {
-                //error
-                return;
+                //error: no store is made, and the next use tries again
+                throw;
             }
         }//end cotr
 
@@ -59,9 +59,8 @@ namespace CaltaVan
             {
                 try
                 {
-                    // Deferred query; it runs after the lock is released, when the caller
-                    // enumerates it.
-                    return databaseFile.Table<DocFile>().Where(x => x.id_parent == id_parent).OrderBy(x => x.id);
+                    // The query runs here, inside the lock and the catch.
+                    return databaseFile.Table<DocFile>().Where(x => x.id_parent == id_parent).OrderBy(x => x.id).ToList();
                 }
                 catch (SQLiteException ex)
                 {

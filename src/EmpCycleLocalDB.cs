@@ -30,8 +30,8 @@ namespace CaltaVan
             }
             catch (SQLiteException ex)
             {
-                //error
-                return;
+                //error: no store is made, and the next use tries again
+                throw;
             }
         }
 
@@ -71,11 +71,12 @@ namespace CaltaVan
             {
                 try
                 {
-                    // Sorted by cycle type, then by id; the query is deferred until the caller
-                    // enumerates it.
+                    // Sorted by cycle type, then by id; the query runs here, inside the lock and
+                    // the catch.
                     return databaseEmpCycle.Table<EmpCycle>().Where(x => x.MemberNo == MemberNo)
                                                         .OrderBy(x => x.CycleType)
-                                                        .ThenBy(x => x.id);
+                                                        .ThenBy(x => x.id)
+                                                        .ToList();
                 }
                 catch (SQLiteException ex)
                 {

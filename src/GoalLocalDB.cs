@@ -67,8 +67,8 @@ namespace CaltaVan
             }
             catch (SQLiteException ex)
             {
-                //error
-                return;
+                //error: no store is made, and the next use tries again
+                throw;
             }
             
         }//end ctor
@@ -85,9 +85,9 @@ namespace CaltaVan
             {
                 try
                 {
-                    // Draft goals of the member, oldest id first; the query is deferred until the
-                    // caller enumerates it.
-                    return databaseGoal.Table<Goal>().Where(x => x.MemberNo == MemberNo && x.Status == raldevex_settings.STATUS_DRAFT).OrderBy(x => x.id);
+                    // Draft goals of the member, oldest id first; the query runs here, inside the
+                    // lock and the catch.
+                    return databaseGoal.Table<Goal>().Where(x => x.MemberNo == MemberNo && x.Status == raldevex_settings.STATUS_DRAFT).OrderBy(x => x.id).ToList();
                 }
                 catch (SQLiteException ex)
                 {
@@ -110,7 +110,7 @@ namespace CaltaVan
                 try
                 {
                     // Goals waiting to be uploaded, oldest id first.
-                    return databaseGoal.Table<Goal>().Where(x => x.MemberNo == MemberNo && x.Status == raldevex_settings.STATUS_SENDING).OrderBy(x => x.id);
+                    return databaseGoal.Table<Goal>().Where(x => x.MemberNo == MemberNo && x.Status == raldevex_settings.STATUS_SENDING).OrderBy(x => x.id).ToList();
                 }
                 catch (SQLiteException ex)
                 {

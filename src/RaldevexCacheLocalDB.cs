@@ -34,9 +34,9 @@ namespace CaltaVan
             }
             catch (SQLiteException)
             {
-                // With the connection left null, later calls throw NullReferenceException, which
-                // the SQLiteException catches do not handle.
+                // No store is made, and the error goes to the caller; the next use tries again.
                 databaseRaldevexCache = null;
+                throw;
             }
         }
         private string DatabasePath
@@ -99,9 +99,8 @@ namespace CaltaVan
             {
                 try
                 {
-                    // The query is lazy, so it runs when enumerated, outside the lock and outside
-                    // this catch. Null is returned only when building the query throws.
-                    return this.databaseRaldevexCache.Table<RaldevexCache>().Where(x => x.MemberNo == MemberNo).OrderBy(x => x.Cache_key);
+                    // The query runs here, inside the lock and the catch; null when it fails.
+                    return this.databaseRaldevexCache.Table<RaldevexCache>().Where(x => x.MemberNo == MemberNo).OrderBy(x => x.Cache_key).ToList();
                 }
                 catch (SQLiteException)
                 {

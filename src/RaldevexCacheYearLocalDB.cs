@@ -30,7 +30,9 @@ namespace CaltaVan
             }
             catch (SQLiteException)
             {
+                // No store is made, and the next use tries again.
                 databaseRaldevexCacheYear = null;
+                throw;
             }
         }
         private string DatabasePath
@@ -91,9 +93,8 @@ namespace CaltaVan
             {
                 try
                 {
-                    // Lazy query, run by the caller after the lock is released; ordered by Year,
-                    // then Cache_key.
-                    return this.databaseRaldevexCacheYear.Table<RaldevexCacheYear>().Where(x => x.MemberNo == MemberNo).OrderBy(x => x.Year).ThenBy(x => x.Cache_key);
+                    // Run here, inside the lock and the catch; ordered by Year, then Cache_key.
+                    return this.databaseRaldevexCacheYear.Table<RaldevexCacheYear>().Where(x => x.MemberNo == MemberNo).OrderBy(x => x.Year).ThenBy(x => x.Cache_key).ToList();
                 }
                 catch (SQLiteException)
                 {
@@ -112,7 +113,7 @@ namespace CaltaVan
                 try
                 {
                     // Year is fixed by the filter, so only the Cache_key ordering has an effect.
-                    return this.databaseRaldevexCacheYear.Table<RaldevexCacheYear>().Where(x => x.Year == Year && x.MemberNo == MemberNo).OrderBy(x => x.Year).ThenBy(x => x.Cache_key);
+                    return this.databaseRaldevexCacheYear.Table<RaldevexCacheYear>().Where(x => x.Year == Year && x.MemberNo == MemberNo).OrderBy(x => x.Year).ThenBy(x => x.Cache_key).ToList();
                 }
                 catch (SQLiteException)
                 {
@@ -127,7 +128,7 @@ namespace CaltaVan
                 try
                 {
                     // One row per year for this key and member, oldest first.
-                    return this.databaseRaldevexCacheYear.Table<RaldevexCacheYear>().Where(x => x.Cache_key == Cache_key && x.MemberNo == MemberNo).OrderBy(x => x.Year).ThenBy(x => x.Cache_key);
+                    return this.databaseRaldevexCacheYear.Table<RaldevexCacheYear>().Where(x => x.Cache_key == Cache_key && x.MemberNo == MemberNo).OrderBy(x => x.Year).ThenBy(x => x.Cache_key).ToList();
                 }
                 catch (SQLiteException)
                 {
