@@ -19,7 +19,7 @@ namespace CaltaVan
             lbl_year.SetBinding(Label.TextProperty, "Year");
             var lbl_goal_name = new Label { LineBreakMode = LineBreakMode.TailTruncation, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalTextAlignment = TextAlignment.Center, FontSize = Device.GetNamedSize(raldevex_settings.page_fontsize_named, typeof(Label)), TextColor = raldevex_settings.goalcell_color };
             lbl_goal_name.SetBinding(Label.TextProperty, "Cycle_Type_Title");
-            var stackGoalTitle = new StackLayout { Padding = new Thickness(0, 0), Spacing = (double)raldevex_settings.stacklayout_h_spacing, Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.StartAndExpand};
+            var stackGoalTitle = new StackLayout { Padding = new Thickness(0, 0), Spacing = raldevex_settings.stacklayout_h_spacing, Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.StartAndExpand};
             stackGoalTitle.Children.Add(lbl_year);
             stackGoalTitle.Children.Add(lbl_goal_name);
 
@@ -71,7 +71,7 @@ namespace CaltaVan
             stackGoalPremissionInfo.Children.Add(stackGoalTitle);
             stackGoalPremissionInfo.Children.Add(lbl_goal);
 
-            var stackGoalInfo = new StackLayout { Padding = new Thickness((double)raldevex_settings.goalcell_stacklayout_padding_left), Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, BackgroundColor = raldevex_settings.goalcell_bgcolor, Spacing = (double)raldevex_settings.goalcell_stacklayout_spacing };
+            var stackGoalInfo = new StackLayout { Padding = new Thickness(raldevex_settings.goalcell_stacklayout_padding_left), Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, BackgroundColor = raldevex_settings.goalcell_bgcolor, Spacing = raldevex_settings.goalcell_stacklayout_spacing };
             stackGoalInfo.Children.Add(img_icon_edit);
             stackGoalInfo.Children.Add(stackGoalPremissionInfo);
 

@@ -34,7 +34,7 @@ namespace CaltaVan
             var lbl_pendingList = new Label { VerticalTextAlignment = TextAlignment.Center, HorizontalOptions = LayoutOptions.StartAndExpand, TextColor = raldevex_settings.account_color, FontSize = Device.GetNamedSize(raldevex_settings.page_fontsize_named, typeof(Label)) };
             lbl_pendingList.SetBinding(Label.TextProperty, "PendingNumberGoal");
 
-            var pendingStack = new StackLayout { Padding = new Thickness(0,0, raldevex_settings.stacklayout_h_padding_leftright, 0), Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.StartAndExpand, Spacing = (double)raldevex_settings.stacklayout_h_spacing };
+            var pendingStack = new StackLayout { Padding = new Thickness(0,0, raldevex_settings.stacklayout_h_padding_leftright, 0), Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.StartAndExpand, Spacing = raldevex_settings.stacklayout_h_spacing };
             pendingStack.Children.Add(lbl_pending_label);
             pendingStack.Children.Add(lbl_pendingList);
 
@@ -66,7 +66,7 @@ namespace CaltaVan
                 }
             };
 
-            var pendingStackLayout = new StackLayout { VerticalOptions = LayoutOptions.FillAndExpand, Padding = new Thickness(raldevex_settings.frame_stacklayout_padding), Spacing = (double)raldevex_settings.frame_stacklayout_spacing};
+            var pendingStackLayout = new StackLayout { VerticalOptions = LayoutOptions.FillAndExpand, Padding = new Thickness(raldevex_settings.frame_stacklayout_padding), Spacing = raldevex_settings.frame_stacklayout_spacing};
             pendingStackLayout.Children.Add(pendingStack);
             pendingStackLayout.Children.Add(pendingButton);
 
@@ -76,11 +76,11 @@ namespace CaltaVan
             var lbl_hours_draftlist = new Label { VerticalTextAlignment = TextAlignment.Center, HorizontalOptions = LayoutOptions.StartAndExpand, TextColor = raldevex_settings.hours_draft_color, FontSize = Device.GetNamedSize(raldevex_settings.page_fontsize_named, typeof(Label)) };
             lbl_hours_draftlist.SetBinding(Label.TextProperty, "DraftNumberGoal");
 
-            var draftStack = new StackLayout { Padding = new Thickness(0, 0, raldevex_settings.stacklayout_h_padding_leftright, 0), Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.StartAndExpand, Spacing = (double)raldevex_settings.stacklayout_h_spacing };
+            var draftStack = new StackLayout { Padding = new Thickness(0, 0, raldevex_settings.stacklayout_h_padding_leftright, 0), Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.StartAndExpand, Spacing = raldevex_settings.stacklayout_h_spacing };
             draftStack.Children.Add(lbl_draft_label);
             draftStack.Children.Add(lbl_hours_draftlist);
 
-            var draftStackLayout = new StackLayout { VerticalOptions = LayoutOptions.FillAndExpand, Padding = new Thickness(raldevex_settings.frame_stacklayout_padding), Spacing = (double)raldevex_settings.frame_stacklayout_spacing};
+            var draftStackLayout = new StackLayout { VerticalOptions = LayoutOptions.FillAndExpand, Padding = new Thickness(raldevex_settings.frame_stacklayout_padding), Spacing = raldevex_settings.frame_stacklayout_spacing};
             draftStackLayout.Children.Add(draftStack);
 
             var infoFrame = new Frame { BackgroundColor = raldevex_settings.frame_bgcolor_info, BorderColor = raldevex_settings.frame_outlinecolor, HasShadow = raldevex_settings.frame_hasShadow, Content = draftStackLayout};
@@ -113,7 +113,7 @@ namespace CaltaVan
             };
 
 
-            var stackLayout = new StackLayout { VerticalOptions = LayoutOptions.FillAndExpand, Padding = new Thickness(raldevex_settings.stacklayout_padding),Spacing = (double)raldevex_settings.stacklayout_spacing};
+            var stackLayout = new StackLayout { VerticalOptions = LayoutOptions.FillAndExpand, Padding = new Thickness(raldevex_settings.stacklayout_padding),Spacing = raldevex_settings.stacklayout_spacing};
             // Only UWP and iOS get the in-page header label; other platforms show just the
             // navigation bar title.
             if ((App.deviceInfo_platform.Equals(DevicePlatform.UWP)) || (App.deviceInfo_platform.Equals(DevicePlatform.iOS)))

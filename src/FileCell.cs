@@ -53,7 +53,7 @@ namespace CaltaVan
                 }
             };
 
-            var stackActivityInfo = new StackLayout { Padding = new Thickness(raldevex_settings.filecell_stacklayout_padding_left, 0, 0, 0), Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, BackgroundColor = raldevex_settings.filecell_bgcolor, Spacing = (double)raldevex_settings.filecell_stacklayout_spacing};
+            var stackActivityInfo = new StackLayout { Padding = new Thickness(raldevex_settings.filecell_stacklayout_padding_left, 0, 0, 0), Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, BackgroundColor = raldevex_settings.filecell_bgcolor, Spacing = raldevex_settings.filecell_stacklayout_spacing};
             stackActivityInfo.Children.Add(lbl_localfilename);
             stackActivityInfo.Children.Add(deleteLocalFileButton);
 

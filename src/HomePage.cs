@@ -761,7 +761,7 @@ namespace CaltaVan
             {
                 try
                 {
-                    bool isToggled = (e as ToggledEventArgs).Value;
+                    bool isToggled = e.Value;
                     if (this.BindingContext != null)
                     {
                         if (raldevex_auth.CurrentEmployee != null)

@@ -79,7 +79,7 @@ namespace CaltaVan
             };
             var format_username = new Label
             {
-                FontSize = (double)raldevex_settings.page_fontsize_14,
+                FontSize = raldevex_settings.page_fontsize_14,
                 VerticalTextAlignment = TextAlignment.Center,
                 HorizontalOptions = LayoutOptions.Center,
                 TextColor = raldevex_settings.raldevex_color_white,
@@ -183,13 +183,13 @@ namespace CaltaVan
 
             var spc1 = new Span
             {
-                FontSize = (double)raldevex_settings.page_fontsize_12,
+                FontSize = raldevex_settings.page_fontsize_12,
                 TextColor = raldevex_settings.raldevex_color_white,
                 Text = "If you forgot your username and/or password, please email ",
             };
             var spc2 = new Span
             {
-                FontSize = (double)raldevex_settings.page_fontsize_12,
+                FontSize = raldevex_settings.page_fontsize_12,
                 TextColor = raldevex_settings.raldevex_color_accent_blue90,
                 Text = raldevex_settings.app_help_email_address,
             };

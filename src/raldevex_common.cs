@@ -142,7 +142,7 @@ namespace CaltaVan
 			}
 
 			// Null input throws inside the try and also ends up returning 0.
-			return (double)0;
+			return 0;
 		}
 
 		public static Double getDoubleFromString( string inString )
@@ -161,7 +161,7 @@ namespace CaltaVan
 
 			// Null, empty or unparsable input gives 0, so a real zero cannot be told apart from a
 			// failure.
-			return (double)0;
+			return 0;
 		}
 
 		public static string getTitle_cycleType( string cycleType )

@@ -36,11 +36,11 @@ namespace CaltaVan
             a.ContinueWith((task) =>
             {
                 //success
-                if ((decimal)(task.Result) > 0)
+                if (task.Result > 0)
                 {
                     App.StatsViewModel.reload_stats_goals();
                 }//fi
-                return (decimal)task.Result;
+                return task.Result;
             }, TaskContinuationOptions.NotOnFaulted);
 
             // Observes a failed request so the exception is not left unobserved.

@@ -38,12 +38,12 @@ namespace CaltaVan
             {                
                 // A positive count means records left the pending state, so the pending list is
                 // reloaded and statistics are refreshed.
-                if ((int)(task.Result) > 0)
+                if (task.Result > 0)
                 {                  
                     App.StatsViewModel.reload_pending();
                     App.Raldevex_SyncService_stats_goals.StartSyncOnce_stats();
                 }//fi
-                return (int)task.Result;
+                return task.Result;
             }, TaskContinuationOptions.NotOnFaulted);
 
             // Observes a failed upload so the fault is not unobserved.
