@@ -157,7 +157,6 @@ namespace CaltaVan
             else
                 connectivity_is_connected = false;
             connectivity_connectionProfiles = Connectivity.ConnectionProfiles;
-            var hasWifiConnection = connectivity_connectionProfiles.Contains(ConnectionProfile.WiFi);
 
 
             // This keeps connectivity_is_connected current, and OnStart and OnResume check it
@@ -550,9 +549,6 @@ namespace CaltaVan
         {
             try
             {
-                Employee _employee = raldevex_auth.CurrentEmployee;
-
-
                 if (raldevex_auth.CurrentEmployee == null)
                 {
                     if (Current.MainPage != loginPage)

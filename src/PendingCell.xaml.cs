@@ -112,7 +112,6 @@ namespace CaltaVan
                     }
 
                     var mi = ((MenuItem)sender);
-                    var item = mi.CommandParameter;
                     Goal rowselecteditem = ((Goal)mi.BindingContext);
                     // A goal is changed only when its MemberNo matches the signed-in employee, so
                     // goals owned by another member are left untouched.
@@ -153,7 +152,6 @@ namespace CaltaVan
                     }
 
                     var mi = ((MenuItem)sender);
-                    var item = mi.CommandParameter;
                     Goal rowselecteditem = ((Goal)mi.BindingContext);
                     int result = 0;
 

@@ -75,7 +75,6 @@ namespace CaltaVan
                 },
             };
 
-            PendingPage pp = this;
             submitButton = new Button
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,

@@ -243,10 +243,9 @@ namespace CaltaVan
                 RaldevexCache raldevexCache = App.DatabaseRaldevexCache.GetItem_byCachkeyMemberNo(raldevex_settings.CACHE_ISTOGGLED_TIPS_KEY, this.Cur_MemberNo);
                 if (raldevexCache != null)
                 {
-                    var raldevexValue = raldevexCache.Cache_value; ;
                     // Only the exact text of bool.TrueString turns the switch on. Any other stored
                     // text, including a lower-case form, reads as off.
-                    this.IsToggled_tips = ((raldevexValue) == bool.TrueString ? true : false);
+                    this.IsToggled_tips = (raldevexCache.Cache_value == bool.TrueString ? true : false);
                 }
             }
         }
@@ -422,7 +421,6 @@ namespace CaltaVan
             {
                 if (this.cur_employee == null) { this.reload_currentEmployee(); }
                 if (this.cur_cycle == null) { this.reload_cycle(); }
-                var cyclestatus = this.cur_cycle;
                 if (this.cur_employee != null && this.cur_cycle != null && string.Equals(this.cur_employee.MemberNo, this.cur_cycle.MemberNo) && !string.IsNullOrEmpty(this.cur_cycle.PlanStatus))
                 {
                     return this.cur_cycle.PlanStatus.ToLower();
@@ -440,7 +438,6 @@ namespace CaltaVan
             {
                 if (this.cur_employee == null) { this.reload_currentEmployee(); }
                 if (this.cur_cycle == null) { this.reload_cycle(); }
-                var cyclestatus = this.cur_cycle;
                 if (this.cur_employee != null && this.cur_cycle != null && string.Equals(this.cur_employee.MemberNo, this.cur_cycle.MemberNo) && !string.IsNullOrEmpty(this.cur_cycle.LR_StepStatus))
                 {
                     return this.cur_cycle.LR_StepStatus.ToLower();

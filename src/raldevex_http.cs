@@ -723,8 +723,6 @@ namespace CaltaVan
             }
             catch (Exception ex)
             {
-                var innerException = ex.InnerException; 
-
                     return response_result;
             }
         } // HttpPostMultipartTimeoutAsync 
