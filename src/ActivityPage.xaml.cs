@@ -539,9 +539,9 @@ namespace CaltaVan {
                         // year, or 2013 if the cycle year is earlier. For example, Year 0 with
                         // cycle year 2021 becomes 2021, and Year 0 with cycle year 2010 becomes
                         // 2013.
-                        if (tmpActivity.Year <= 2013)
+                        if (tmpActivity.Year <= raldevex_settings.MOBILE_CPD_ACTIVITY_MIN_YEAR)
                         {
-                            tmpActivity.Year = (tmpViewModel.Cur_cycle_Year >= 2013) ? tmpViewModel.Cur_cycle_Year : 2013;
+                            tmpActivity.Year = (tmpViewModel.Cur_cycle_Year >= raldevex_settings.MOBILE_CPD_ACTIVITY_MIN_YEAR) ? tmpViewModel.Cur_cycle_Year : raldevex_settings.MOBILE_CPD_ACTIVITY_MIN_YEAR;
                         }
 
                         //cycle ------> 

@@ -297,7 +297,7 @@ namespace CaltaVan
 
                 // Years before 2013, or no matching cycle, are reported as -1, so views can tell
                 // that no year is known.
-                if (cur_employee != null && cur_cycle != null && string.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) && cur_cycle.Year >= 2013)
+                if (cur_employee != null && cur_cycle != null && string.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) && cur_cycle.Year >= raldevex_settings.MOBILE_PLAN_MIN_YEAR)
                     return cur_cycle.Year;
                 return -1;
             }

@@ -608,8 +608,8 @@ namespace CaltaVan {
                         // only if it is 2013 or later, so the stored year is never below 2013. For
                         // example, goal 0 with cycle 2020 gives 2020, and goal 0 with cycle 0
                         // gives 2013.
-                        if (goal.Year <= 2013) {
-                            goal.Year = (context.Cur_cycle_Year >= 2013) ? context.Cur_cycle_Year : 2013;
+                        if (goal.Year <= raldevex_settings.MOBILE_PLAN_MIN_YEAR) {
+                            goal.Year = (context.Cur_cycle_Year >= raldevex_settings.MOBILE_PLAN_MIN_YEAR) ? context.Cur_cycle_Year : raldevex_settings.MOBILE_PLAN_MIN_YEAR;
                         }
                         if (string.IsNullOrEmpty(goal.Cycle_Type)) {
                             goal.Cycle_Type = context.Cur_cycle_CycleType;

@@ -323,7 +323,7 @@ namespace CaltaVan
 
                 if (cur_employee != null && cur_cycle != null &&
                     String.Equals(cur_employee.MemberNo, cur_cycle.MemberNo) &&
-                    cur_cycle.Year >= 2013)
+                    cur_cycle.Year >= raldevex_settings.MOBILE_PLAN_MIN_YEAR)
                     return cur_cycle.Year;
                 else
                     return -1;

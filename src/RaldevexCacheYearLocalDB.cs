@@ -73,7 +73,7 @@ namespace CaltaVan
             {
                 // Any year before 2013 means the current year. Example: 0 becomes
                 // DateTime.Now.Year, so this call never looks up an older year.
-                if (Year < 2013) { Year = DateTime.Now.Year; }
+                if (Year < raldevex_settings.MOBILE_PLAN_MIN_YEAR) { Year = DateTime.Now.Year; }
                 try
                 {
 
@@ -109,7 +109,7 @@ namespace CaltaVan
         {
             lock (locker)
             {
-                if (Year < 2013) { Year = DateTime.Now.Year; }
+                if (Year < raldevex_settings.MOBILE_PLAN_MIN_YEAR) { Year = DateTime.Now.Year; }
                 try
                 {
                     // Year is fixed by the filter, so only the Cache_key ordering has an effect.
@@ -145,7 +145,7 @@ namespace CaltaVan
 
                 // Unlike the lookups, Save refuses a year before 2013 instead of replacing it, so
                 // an item with Year 0 is never stored.
-                if (item != null && item.Year >= 2013 && !string.IsNullOrEmpty(item.Cache_key) && !string.IsNullOrEmpty(item.MemberNo) && item.Cache_value != null)
+                if (item != null && item.Year >= raldevex_settings.MOBILE_PLAN_MIN_YEAR && !string.IsNullOrEmpty(item.Cache_key) && !string.IsNullOrEmpty(item.MemberNo) && item.Cache_value != null)
                 {
 
                     try
@@ -252,7 +252,7 @@ namespace CaltaVan
             {
                 // The year is also replaced inside GetItems_byYearMemberNo, so doing it here too
                 // changes nothing.
-                if (Year < 2013) { Year = DateTime.Now.Year; }
+                if (Year < raldevex_settings.MOBILE_PLAN_MIN_YEAR) { Year = DateTime.Now.Year; }
                 try
                 {
                     int result_counter = 0;
@@ -334,7 +334,7 @@ namespace CaltaVan
             {
                 // A year before 2013 deletes the current year's row, not a row stored under the
                 // old year.
-                if (Year < 2013) { Year = DateTime.Now.Year; }
+                if (Year < raldevex_settings.MOBILE_PLAN_MIN_YEAR) { Year = DateTime.Now.Year; }
                 try
                 {
 

@@ -193,7 +193,7 @@ namespace CaltaVan
             // All four conditions are needed because the cache keys contain the year and depend on
             // the cycle type. Cur_cycle_Year is -1 for a missing cycle, a mismatched cycle or one
             // before 2013, so those cycles load nothing.
-            if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && this.Cur_cycle_Year >= 2013 && !string.IsNullOrEmpty(this.Cur_cycle_CycleType))
+            if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && this.Cur_cycle_Year >= raldevex_settings.MOBILE_PLAN_MIN_YEAR && !string.IsNullOrEmpty(this.Cur_cycle_CycleType))
             {
                 // reinstatement uses different stats as compared to full-cycle
                 if (this.Cur_cycle_CycleType == raldevex_settings.CYCLETYPE_FULL)
@@ -455,7 +455,7 @@ namespace CaltaVan
             {
                 if (this.cur_employee == null) { this.reload_currentEmployee(); }
                 if (this.cur_cycle == null) { this.reload_cycle(); }
-                if (this.cur_employee != null && this.cur_cycle != null && string.Equals(this.cur_employee.MemberNo, this.cur_cycle.MemberNo) && this.cur_cycle.Year >= 2013)
+                if (this.cur_employee != null && this.cur_cycle != null && string.Equals(this.cur_employee.MemberNo, this.cur_cycle.MemberNo) && this.cur_cycle.Year >= raldevex_settings.MOBILE_PLAN_MIN_YEAR)
                 {
                     return this.cur_cycle.Year;
                 }
@@ -647,7 +647,7 @@ namespace CaltaVan
         {
             get
             {
-                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= 2013)
+                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= raldevex_settings.MOBILE_PLAN_MIN_YEAR)
                 {
                     return this.cache_stats_reqSatisfied;
                 }
@@ -754,7 +754,7 @@ namespace CaltaVan
         {
             get
             {
-                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= 2013)
+                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= raldevex_settings.MOBILE_PLAN_MIN_YEAR)
                 {
                     return this.cache_stats_not_submitted_records;
                 }
@@ -820,7 +820,7 @@ namespace CaltaVan
         {
             get
             {
-                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= 2013)
+                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= raldevex_settings.MOBILE_PLAN_MIN_YEAR)
                 {
                     return this.cache_stats_not_submitted_hours;
                 }
@@ -883,7 +883,7 @@ namespace CaltaVan
         {
             get
             {
-                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= 2013)
+                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= raldevex_settings.MOBILE_PLAN_MIN_YEAR)
                 {
                     return this.cache_stats_not_submitted_accredited_hours;
                 }
@@ -947,7 +947,7 @@ namespace CaltaVan
         {
             get
             {
-                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= 2013)
+                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= raldevex_settings.MOBILE_PLAN_MIN_YEAR)
                 {
                     return this.cache_stats_submitted_records;
                 }
@@ -1024,7 +1024,7 @@ namespace CaltaVan
         {
             get
             {
-                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= 2013)
+                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= raldevex_settings.MOBILE_PLAN_MIN_YEAR)
                 {
                     return this.cache_stats_submitted_hours;
                 }
@@ -1102,7 +1102,7 @@ namespace CaltaVan
         {
             get
             {
-                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= 2013)
+                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= raldevex_settings.MOBILE_PLAN_MIN_YEAR)
                 {
                     return this.cache_stats_submitted_accredited_hours;
                 }
@@ -1180,7 +1180,7 @@ namespace CaltaVan
         {
             get
             {
-                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= 2013)
+                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= raldevex_settings.MOBILE_PLAN_MIN_YEAR)
                 {
                     return this.cache_stats_reqd_submitted_records;
                 }
@@ -1243,7 +1243,7 @@ namespace CaltaVan
         {
             get
             {
-                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= 2013)
+                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= raldevex_settings.MOBILE_PLAN_MIN_YEAR)
                 {
                     return this.cache_stats_reqd_submitted_hours;
                 }
@@ -1305,7 +1305,7 @@ namespace CaltaVan
         {
             get
             {
-                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= 2013)
+                if (!string.IsNullOrEmpty(this.Cur_MemberNo) && this.Cur_cycle != null && Cur_cycle_Year >= raldevex_settings.MOBILE_PLAN_MIN_YEAR)
                 {
                     return this.cache_stats_reqd_submitted_accredited_hours;
                 }
