@@ -128,7 +128,7 @@ namespace CaltaVan
                 FontSize = Device.GetNamedSize(raldevex_settings.page_fontsize_named, typeof(Label)),
                 Text = raldevex_settings.LABEL_USERNAME
             };
-            Label emailLabel = new Label
+            Label usernameLabelValue = new Label
             {
                 LineBreakMode = LineBreakMode.TailTruncation,
                 VerticalTextAlignment = TextAlignment.Center,
@@ -136,7 +136,7 @@ namespace CaltaVan
                 TextColor = raldevex_settings.account_color_names,
                 FontSize = Device.GetNamedSize(raldevex_settings.page_fontsize_named, typeof(Label))
             };
-            emailLabel.SetBinding(Label.TextProperty, "Cur_username");
+            usernameLabelValue.SetBinding(Label.TextProperty, "Cur_username");
             #endregion
 
 
@@ -553,8 +553,8 @@ namespace CaltaVan
                     if (raldevex_auth.CurrentEmployee == null) { Application.Current.MainPage = App.loginPage; }
                     else
                     {
-                        var lto = new List<string>();
-                        lto.Add(raldevex_settings.app_help_email_address);
+                        var recipients = new List<string>();
+                        recipients.Add(raldevex_settings.app_help_email_address);
                         // The compose call is awaited, so the one-second re-enable timer starts
                         // only after it returns. If the device has no mail support,
                         // FeatureNotSupportedException is thrown and the button is restored at
@@ -562,10 +562,10 @@ namespace CaltaVan
                         await Xamarin.Essentials.Email.ComposeAsync(
                              new Xamarin.Essentials.EmailMessage
                              {
-                                 Subject = raldevex_settings.app_help_email_subject_account + emailLabel.Text,
+                                 Subject = raldevex_settings.app_help_email_subject_account + usernameLabelValue.Text,
                                  Body = raldevex_settings.app_help_email_body_account,
                                  BodyFormat = Xamarin.Essentials.EmailBodyFormat.PlainText,
-                                 To = lto
+                                 To = recipients
                              }
                                         );
                     }
@@ -616,8 +616,8 @@ namespace CaltaVan
                     {
                         // The value returned by the call is used as the portal address. A null or
                         // empty result shows an error alert instead of opening anything.
-                        var twoFAToken = App.Raldevex_Auth.webAuth_get_SSO_URL();
-                        if (String.IsNullOrEmpty(twoFAToken))
+                        var ssoUrl = App.Raldevex_Auth.webAuth_get_SSO_URL();
+                        if (String.IsNullOrEmpty(ssoUrl))
                         {
                             await DisplayAlert("ERROR", "Failed to open PDAP web portal.", "OK");
                         }
@@ -626,7 +626,7 @@ namespace CaltaVan
                             // The Uri constructor throws on a string that is not a well-formed
                             // absolute address. That exception is handled by the catch below,
                             // which re-enables the button straight away.
-                            Device.OpenUri(new Uri(twoFAToken));
+                            Device.OpenUri(new Uri(ssoUrl));
                         }
                     }
 
@@ -686,7 +686,7 @@ namespace CaltaVan
             };
             #endregion
 
-            var websiteLabel = new Label
+            var versionLabel = new Label
             {
                 VerticalTextAlignment = TextAlignment.Center,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
@@ -775,7 +775,7 @@ namespace CaltaVan
             Grid.SetColumnSpan(headerStackName, 2);
 
             grid.Children.Add(labelUsername, 0, 2);
-            grid.Children.Add(emailLabel, 1, 2);
+            grid.Children.Add(usernameLabelValue, 1, 2);
 
             grid.Children.Add(cycle_infoFrameTitle, 0, 4);
             Grid.SetColumnSpan(cycle_infoFrameTitle, 2);
@@ -839,8 +839,8 @@ namespace CaltaVan
             grid.Children.Add(signoutButton, 0, 31);
             Grid.SetColumnSpan(signoutButton, 2);
 
-            grid.Children.Add(websiteLabel, 0, 33);
-            Grid.SetColumnSpan(websiteLabel, 2);
+            grid.Children.Add(versionLabel, 0, 33);
+            Grid.SetColumnSpan(versionLabel, 2);
 
             #endregion
 
@@ -867,12 +867,12 @@ namespace CaltaVan
 
             // Wrapping the page in a ScrollView lets the long grid scroll on small screens instead
             // of being clipped.
-            ScrollView scroll1 = new ScrollView
+            ScrollView scrollView = new ScrollView
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 Content = accountStackLayout
             };
-            Content = scroll1;
+            Content = scrollView;
 
             #endregion
 

@@ -124,9 +124,9 @@ namespace CaltaVan {
             };
             // The picker's index order comes from the order in which the dictionary lists its
             // values. The bound Activity_type_index must follow that same order.
-            foreach (var tmpVal in ActivityLocalDB.activityActivityTypeDict.Values)
+            foreach (var activityType in ActivityLocalDB.activityActivityTypeDict.Values)
             {
-                activityTypePicker.Items.Add(tmpVal);
+                activityTypePicker.Items.Add(activityType);
             }
             activityTypePicker.SetBinding(Picker.SelectedIndexProperty, "Cur_activity__Activity_type_index");
             // Writes the chosen type's text to the activity, with empty text when nothing is

@@ -17,11 +17,11 @@ namespace CaltaVan
 
             var lbl_year = new Label { LineBreakMode = LineBreakMode.TailTruncation, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalTextAlignment = TextAlignment.Center, FontSize = Device.GetNamedSize(raldevex_settings.page_fontsize_named, typeof(Label)), TextColor = raldevex_settings.goalcell_color };
             lbl_year.SetBinding(Label.TextProperty, "Year");
-            var lbl_goal_name = new Label { LineBreakMode = LineBreakMode.TailTruncation, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalTextAlignment = TextAlignment.Center, FontSize = Device.GetNamedSize(raldevex_settings.page_fontsize_named, typeof(Label)), TextColor = raldevex_settings.goalcell_color };
-            lbl_goal_name.SetBinding(Label.TextProperty, "Cycle_Type_Title");
+            var lbl_cycle_type = new Label { LineBreakMode = LineBreakMode.TailTruncation, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalTextAlignment = TextAlignment.Center, FontSize = Device.GetNamedSize(raldevex_settings.page_fontsize_named, typeof(Label)), TextColor = raldevex_settings.goalcell_color };
+            lbl_cycle_type.SetBinding(Label.TextProperty, "Cycle_Type_Title");
             var stackGoalTitle = new StackLayout { Padding = new Thickness(0, 0), Spacing = raldevex_settings.stacklayout_h_spacing, Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.StartAndExpand};
             stackGoalTitle.Children.Add(lbl_year);
-            stackGoalTitle.Children.Add(lbl_goal_name);
+            stackGoalTitle.Children.Add(lbl_cycle_type);
 
             var lbl_goal = new Label { LineBreakMode = LineBreakMode.TailTruncation, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalTextAlignment = TextAlignment.Center, FontSize = Device.GetNamedSize(raldevex_settings.page_fontsize_named, typeof(Label)), TextColor = raldevex_settings.goalcell_color };
             lbl_goal.SetBinding(Label.TextProperty, "Goal_details");
@@ -67,13 +67,13 @@ namespace CaltaVan
             // through a visible button.
             this.ContextActions.Add(mi_delete_draft);
 
-            var stackGoalPremissionInfo = new StackLayout { Padding = new Thickness(0, 0), Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.StartAndExpand, BackgroundColor = raldevex_settings.goalcell_bgcolor, Spacing = 0 };
-            stackGoalPremissionInfo.Children.Add(stackGoalTitle);
-            stackGoalPremissionInfo.Children.Add(lbl_goal);
+            var stackGoalText = new StackLayout { Padding = new Thickness(0, 0), Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.StartAndExpand, BackgroundColor = raldevex_settings.goalcell_bgcolor, Spacing = 0 };
+            stackGoalText.Children.Add(stackGoalTitle);
+            stackGoalText.Children.Add(lbl_goal);
 
             var stackGoalInfo = new StackLayout { Padding = new Thickness(raldevex_settings.goalcell_stacklayout_padding_left), Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, BackgroundColor = raldevex_settings.goalcell_bgcolor, Spacing = raldevex_settings.goalcell_stacklayout_spacing };
             stackGoalInfo.Children.Add(img_icon_edit);
-            stackGoalInfo.Children.Add(stackGoalPremissionInfo);
+            stackGoalInfo.Children.Add(stackGoalText);
 
             View = stackGoalInfo;
         }

@@ -28,15 +28,15 @@ namespace CaltaVan
             this.Title = "Drafts";
             NavigationPage.SetHasNavigationBar(this, true);
 
-            var lbl_hours = new Label { VerticalTextAlignment = TextAlignment.Center, HorizontalOptions = LayoutOptions.CenterAndExpand, TextColor = raldevex_settings.page_color_title, FontAttributes = FontAttributes.Bold, FontSize = Device.GetNamedSize(raldevex_settings.page_header_fontsize_named, typeof(Label)), Text = "Drafts" };
+            var lbl_page_header = new Label { VerticalTextAlignment = TextAlignment.Center, HorizontalOptions = LayoutOptions.CenterAndExpand, TextColor = raldevex_settings.page_color_title, FontAttributes = FontAttributes.Bold, FontSize = Device.GetNamedSize(raldevex_settings.page_header_fontsize_named, typeof(Label)), Text = "Drafts" };
 
             var lbl_pending_label = new Label { VerticalTextAlignment = TextAlignment.Center, HorizontalOptions = LayoutOptions.Start, TextColor = raldevex_settings.account_color, FontSize = Device.GetNamedSize(raldevex_settings.page_fontsize_named, typeof(Label)), Text = raldevex_settings.LABEL_UPLOAD_GOALS};
-            var lbl_pendingList = new Label { VerticalTextAlignment = TextAlignment.Center, HorizontalOptions = LayoutOptions.StartAndExpand, TextColor = raldevex_settings.account_color, FontSize = Device.GetNamedSize(raldevex_settings.page_fontsize_named, typeof(Label)) };
-            lbl_pendingList.SetBinding(Label.TextProperty, "PendingNumberGoal");
+            var lbl_pending_count = new Label { VerticalTextAlignment = TextAlignment.Center, HorizontalOptions = LayoutOptions.StartAndExpand, TextColor = raldevex_settings.account_color, FontSize = Device.GetNamedSize(raldevex_settings.page_fontsize_named, typeof(Label)) };
+            lbl_pending_count.SetBinding(Label.TextProperty, "PendingNumberGoal");
 
             var pendingStack = new StackLayout { Padding = new Thickness(0,0, raldevex_settings.stacklayout_h_padding_leftright, 0), Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.StartAndExpand, Spacing = raldevex_settings.stacklayout_h_spacing };
             pendingStack.Children.Add(lbl_pending_label);
-            pendingStack.Children.Add(lbl_pendingList);
+            pendingStack.Children.Add(lbl_pending_count);
 
             pendingButton = new Button { HorizontalOptions = LayoutOptions.FillAndExpand, BackgroundColor = raldevex_settings.drafts_bgcolor_actionbuttons, TextColor = raldevex_settings.drafts_color_actionbuttons, Image = raldevex_settings.imgfile_icon_list_white, FontSize = Device.GetNamedSize(raldevex_settings.page_fontsize_named, typeof(Label)), Text = "View Pending Uploads" };
             pendingButton.Clicked += (sender, e) =>
@@ -73,12 +73,12 @@ namespace CaltaVan
             var pendingFrame = new Frame { BackgroundColor = raldevex_settings.drafts_pendingFrame_bgcolor, BorderColor = raldevex_settings.drafts_pendingFrame_outlinecolor, HasShadow = raldevex_settings.drafts_pendingFrame_hasShadow, Content = pendingStackLayout };
 
             var lbl_draft_label = new Label { VerticalTextAlignment = TextAlignment.Center, HorizontalOptions = LayoutOptions.Start, TextColor = raldevex_settings.account_color, FontSize = Device.GetNamedSize(raldevex_settings.page_fontsize_named, typeof(Label)), Text = raldevex_settings.LABEL_DRAFT_GOALS};
-            var lbl_hours_draftlist = new Label { VerticalTextAlignment = TextAlignment.Center, HorizontalOptions = LayoutOptions.StartAndExpand, TextColor = raldevex_settings.hours_draft_color, FontSize = Device.GetNamedSize(raldevex_settings.page_fontsize_named, typeof(Label)) };
-            lbl_hours_draftlist.SetBinding(Label.TextProperty, "DraftNumberGoal");
+            var lbl_draft_count = new Label { VerticalTextAlignment = TextAlignment.Center, HorizontalOptions = LayoutOptions.StartAndExpand, TextColor = raldevex_settings.hours_draft_color, FontSize = Device.GetNamedSize(raldevex_settings.page_fontsize_named, typeof(Label)) };
+            lbl_draft_count.SetBinding(Label.TextProperty, "DraftNumberGoal");
 
             var draftStack = new StackLayout { Padding = new Thickness(0, 0, raldevex_settings.stacklayout_h_padding_leftright, 0), Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.StartAndExpand, Spacing = raldevex_settings.stacklayout_h_spacing };
             draftStack.Children.Add(lbl_draft_label);
-            draftStack.Children.Add(lbl_hours_draftlist);
+            draftStack.Children.Add(lbl_draft_count);
 
             var draftStackLayout = new StackLayout { VerticalOptions = LayoutOptions.FillAndExpand, Padding = new Thickness(raldevex_settings.frame_stacklayout_padding), Spacing = raldevex_settings.frame_stacklayout_spacing};
             draftStackLayout.Children.Add(draftStack);
@@ -118,7 +118,7 @@ namespace CaltaVan
             // navigation bar title.
             if ((App.deviceInfo_platform.Equals(DevicePlatform.UWP)) || (App.deviceInfo_platform.Equals(DevicePlatform.iOS)))
             {
-                stackLayout.Children.Add(lbl_hours);
+                stackLayout.Children.Add(lbl_page_header);
             }
             stackLayout.Children.Add(pendingFrame);
             stackLayout.Children.Add(infoFrame);

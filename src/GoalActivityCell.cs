@@ -12,7 +12,7 @@ namespace CaltaVan
         /// </summary>
         public GoalActivityCell()
         {
-            Label timeLabel = new Label
+            Label detailsLabel = new Label
             {
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 VerticalTextAlignment = Xamarin.Forms.TextAlignment.Center,
@@ -20,9 +20,9 @@ namespace CaltaVan
                 TextColor = raldevex_settings.goalactivitycell_color,
                 LineBreakMode = LineBreakMode.WordWrap
             };
-            timeLabel.SetBinding(Label.TextProperty, nameof(GoalActivity.Details));
+            detailsLabel.SetBinding(Label.TextProperty, nameof(GoalActivity.Details));
 
-            ListButton deletButton = new ListButton
+            ListButton deleteButton = new ListButton
             {
                 HorizontalOptions = LayoutOptions.End,
                 BackgroundColor = raldevex_settings.button_bgcolor_delete,
@@ -34,8 +34,8 @@ namespace CaltaVan
             };
             // Binding "." hands the whole row item to the button as its command parameter; the
             // click handler below reads BindingContext instead.
-            deletButton.SetBinding(Button.CommandParameterProperty, new Binding("."));
-            deletButton.Clicked += (sender, ev) =>
+            deleteButton.SetBinding(Button.CommandParameterProperty, new Binding("."));
+            deleteButton.Clicked += (sender, ev) =>
             {
                 try
                 {
@@ -79,7 +79,7 @@ namespace CaltaVan
                 Spacing = raldevex_settings.goalactivitycell_stacklayout_spacing,
                 Children =
                 {
-                    timeLabel, deletButton
+                    detailsLabel, deleteButton
                 }
             };
 

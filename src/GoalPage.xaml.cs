@@ -77,7 +77,7 @@ namespace CaltaVan {
                 };
 
                 // "1. What is your learning goal(s)?"
-                Label activation_itemLabel = new Label {
+                Label goal_itemLabel = new Label {
                     FontSize = Device.GetNamedSize(raldevex_settings.page_fontsize_named, typeof(Label)),
                     VerticalTextAlignment = TextAlignment.Center,
                     TextColor = raldevex_settings.activity_color,
@@ -534,7 +534,7 @@ namespace CaltaVan {
                         cycleDate_StackLayout,
 
                         goalSection_1_StackLayout,
-                        activation_itemLabel,
+                        goal_itemLabel,
                         goalDetailsEditor,
                         motivationType_itemLabel,
                         motivationTypePicker,

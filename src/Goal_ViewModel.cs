@@ -131,10 +131,10 @@ namespace CaltaVan
             // replaced by an empty one.
             if (!String.IsNullOrEmpty(Cur_MemberNo) && goal_id > 0)
             {
-                var reslt = App.DatabaseActivity.GetItems_ByParentId(goal_id);
+                var activities = App.DatabaseActivity.GetItems_ByParentId(goal_id);
                 // Assigning through the property, not the field, recomputes the count and hour
                 // totals and notifies the view.
-                GoalActivities_list = new ObservableCollection<GoalActivity>(reslt);
+                GoalActivities_list = new ObservableCollection<GoalActivity>(activities);
             }
         }
 

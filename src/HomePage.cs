@@ -52,7 +52,7 @@ namespace CaltaVan
             this.BindingContext = App.StatsViewModel;
 
 
-            var accountLabel = new Label
+            var yearLabel = new Label
             {
                 LineBreakMode = LineBreakMode.WordWrap,
                 FontSize = Device.GetNamedSize(raldevex_settings.page_fontsize_named, typeof(Label)),
@@ -359,7 +359,7 @@ namespace CaltaVan
             // The title spans both columns so it is not squeezed into the caption column.
             Grid.SetColumnSpan(cycle_infoFrameTitle, 2);
 
-            cycleStatsGrid.Children.Add(accountLabel, 0, 1);
+            cycleStatsGrid.Children.Add(yearLabel, 0, 1);
             cycleStatsGrid.Children.Add(yearValueLabel, 1, 1);
 
             cycleStatsGrid.Children.Add(statsCycle_PlanStatus_Label, 0, 2);
@@ -652,7 +652,7 @@ namespace CaltaVan
                 draftIconButton.IsEnabled = true;
                 draftIconButton.BackgroundColor = raldevex_settings.raldevex_bgcolor_header;
             };
-            var drafIconDescription = new Label
+            var draftIconDescription = new Label
             {
                 VerticalTextAlignment = TextAlignment.Center,
                 TextColor = raldevex_settings.page_color,
@@ -665,7 +665,7 @@ namespace CaltaVan
                 Orientation = StackOrientation.Horizontal,
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 Padding = new Thickness(raldevex_settings.home_icon_stacklayout_padding),
-                Children = { draftIconButton, drafIconDescription }
+                Children = { draftIconButton, draftIconDescription }
             };
 
             var accountIconButton = new Button

@@ -181,21 +181,21 @@ namespace CaltaVan
                 loginButton.BackgroundColor = raldevex_settings.login_bgcolor_signin;
             };
 
-            var spc1 = new Span
+            var helpTextSpan = new Span
             {
                 FontSize = raldevex_settings.page_fontsize_12,
                 TextColor = raldevex_settings.raldevex_color_white,
                 Text = "If you forgot your username and/or password, please email ",
             };
-            var spc2 = new Span
+            var helpEmailSpan = new Span
             {
                 FontSize = raldevex_settings.page_fontsize_12,
                 TextColor = raldevex_settings.raldevex_color_accent_blue90,
                 Text = raldevex_settings.app_help_email_address,
             };
             var fs = new FormattedString();
-            fs.Spans.Add(spc1);
-            fs.Spans.Add(spc2);
+            fs.Spans.Add(helpTextSpan);
+            fs.Spans.Add(helpEmailSpan);
             
             // InputTransparent is false so the label can receive the tap that opens the help
             // email.

@@ -43,7 +43,7 @@ namespace CaltaVan
                 Text = "Pending Uploads",
             };
 
-            Label headerHours = new Label
+            Label headerPendingTitle = new Label
             {
                 VerticalTextAlignment = TextAlignment.Center,
                 HorizontalOptions = LayoutOptions.Start,
@@ -52,7 +52,7 @@ namespace CaltaVan
                 Text = raldevex_settings.LABEL_UPLOAD_GOALS
             };
 
-            Label headerPendingHours = new Label
+            Label headerPendingCount = new Label
             {
                 VerticalTextAlignment = TextAlignment.Center,
                 HorizontalOptions = LayoutOptions.StartAndExpand,
@@ -61,7 +61,7 @@ namespace CaltaVan
             };
             // Binds against the page BindingContext, which OnAppearing sets to App.StatsViewModel;
             // until then the label stays empty.
-            headerPendingHours.SetBinding(Label.TextProperty, "PendingNumberGoal");
+            headerPendingCount.SetBinding(Label.TextProperty, "PendingNumberGoal");
 
             StackLayout stacklayout_top = new StackLayout
             {
@@ -70,8 +70,8 @@ namespace CaltaVan
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 Spacing = raldevex_settings.stacklayout_h_spacing,
                 Children ={
-                    headerHours,
-                    headerPendingHours,
+                    headerPendingTitle,
+                    headerPendingCount,
                 },
             };
 

@@ -16,10 +16,10 @@ namespace CaltaVan
         {
             // Copying the delegate first keeps a concurrent unsubscribe from nulling it between
             // the check and the call.
-            var evnt1 = this.PropertyChanged;
-            if (evnt1 != null)
+            var handler = this.PropertyChanged;
+            if (handler != null)
             {
-                evnt1(this, new PropertyChangedEventArgs(propertyName));
+                handler(this, new PropertyChangedEventArgs(propertyName));
             }
         }
     }

@@ -335,20 +335,20 @@ namespace CaltaVan
             { 
                 Hashtable result_hashtable;
 
-                NameValueCollection response_headers = raldevex_auth.get_customHeader();
+                NameValueCollection request_headers = raldevex_auth.get_customHeader();
 
                 // ConfigureAwait(false) means the rest of this method does not resume on the UI
                 // thread.
-                result_hashtable = await HttpGetTimeoutAsync(url_server_nonce, response_headers).ConfigureAwait(false); 
+                result_hashtable = await HttpGetTimeoutAsync(url_server_nonce, request_headers).ConfigureAwait(false); 
                 
                 if (result_hashtable != null && result_hashtable.Count > 0)
                 {
                     int code = (int)result_hashtable["http_code"];
-                    string str = (string)result_hashtable["http_response"];
+                    string nonce = (string)result_hashtable["http_response"];
 
-                    if (code == 200 && str != null && str.Length > 0)
+                    if (code == 200 && nonce != null && nonce.Length > 0)
                     {
-                        return str;
+                        return nonce;
                     }
                 }
             } // for (x) 
@@ -732,7 +732,7 @@ namespace CaltaVan
 
 
 
-        #region httpPostMultipartTimeout3Async
+        #region HttpPost webservice calls
         /// <summary>
         /// The login POST uses its own timeout setting. An empty result table is turned into null,
         /// so callers only need a null check, not a Count check.

@@ -34,9 +34,9 @@ namespace CaltaVan
                 return string.Empty;
             }
 
-            var a = App.Raldevex_Auth.webAuth_ATokenAsync();
+            var tokenTask = App.Raldevex_Auth.webAuth_ATokenAsync();
 
-            a.ContinueWith((task) =>
+            tokenTask.ContinueWith((task) =>
             {
                 // An invalid token signs the member out; clearing runs on the main thread because
                 // it can touch the UI.
@@ -58,7 +58,7 @@ namespace CaltaVan
 
             // Reading Exception here marks the fault as observed, so a failed call does not
             // surface as an unobserved task exception.
-            a.ContinueWith((task) =>
+            tokenTask.ContinueWith((task) =>
             {
                 var error = task.Exception.InnerException;
             }, TaskContinuationOptions.OnlyOnFaulted);

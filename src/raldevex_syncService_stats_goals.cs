@@ -31,9 +31,9 @@ namespace CaltaVan
                 return 0;
             }
 
-            var a = App.Raldevex_Auth.webAuth_statsGoalsAsync();   
+            var statsTask = App.Raldevex_Auth.webAuth_statsGoalsAsync();   
 
-            a.ContinueWith((task) =>
+            statsTask.ContinueWith((task) =>
             {
                 //success
                 if (task.Result > 0)
@@ -44,7 +44,7 @@ namespace CaltaVan
             }, TaskContinuationOptions.NotOnFaulted);
 
             // Observes a failed request so the exception is not left unobserved.
-            a.ContinueWith((task) =>
+            statsTask.ContinueWith((task) =>
             {
                 var error = task.Exception.InnerException;            
             }, TaskContinuationOptions.OnlyOnFaulted);

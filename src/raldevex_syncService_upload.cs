@@ -32,9 +32,9 @@ namespace CaltaVan
                 return 0;
             }
 
-            var a = App.Raldevex_Auth.uploadAll_sending_activityAsync();
+            var uploadTask = App.Raldevex_Auth.uploadAll_sending_activityAsync();
 
-            a.ContinueWith((task) =>
+            uploadTask.ContinueWith((task) =>
             {                
                 // A positive count means records left the pending state, so the pending list is
                 // reloaded and statistics are refreshed.
@@ -47,7 +47,7 @@ namespace CaltaVan
             }, TaskContinuationOptions.NotOnFaulted);
 
             // Observes a failed upload so the fault is not unobserved.
-            a.ContinueWith((task) =>
+            uploadTask.ContinueWith((task) =>
             {
                 var error = task.Exception.InnerException;
               
