@@ -1,4 +1,4 @@
-// Stand-in for the board's portal web service, as PROTOCOL.md describes it. Members, their passwords
+// Stand-in for the board's portal web service that raldevex_auth calls. Members, their passwords
 // and cycles, and the records the portal holds at its first start come from members.json beside it.
 // It checks passwords, gives and spends nonces, issues and checks tokens, keeps uploaded records and
 // files, and computes the statistics from the records it holds. Its sessions, records and files last
