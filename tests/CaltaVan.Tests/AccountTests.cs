@@ -8,7 +8,7 @@ using Xunit;
 
 namespace CaltaVan.Tests
 {
-    // Jobs 13, 14 and 17: the Account page, the token check and resuming the app.
+    // The Account page, the token check and resuming the app.
     public class AccountTests
     {
         [Fact]

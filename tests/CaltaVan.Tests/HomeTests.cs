@@ -2,7 +2,7 @@ using Xunit;
 
 namespace CaltaVan.Tests
 {
-    // Jobs 4 and 5: the Home dashboard and its tips switch.
+    // The Home dashboard and its tips switch.
     public class HomeTests
     {
         [Fact]

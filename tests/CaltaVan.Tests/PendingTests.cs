@@ -3,7 +3,7 @@ using Xunit;
 
 namespace CaltaVan.Tests
 {
-    // Jobs 11 and 16: the records that wait to be sent, from Drafts, "View Pending Uploads".
+    // The records that wait to be sent, from Drafts, "View Pending Uploads".
     public class PendingTests
     {
         static Goal SavePending(string details)
@@ -79,7 +79,7 @@ namespace CaltaVan.Tests
             }
         }
 
-        // Job 16: with no answer from the portal a record stays pending, marked as failed.
+        // With no answer from the portal a record stays pending, marked as failed.
         [Fact]
         public void With_no_answer_from_the_portal_a_record_stays_pending_as_failed()
         {

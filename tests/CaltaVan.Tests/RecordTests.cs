@@ -6,7 +6,7 @@ using Xunit;
 
 namespace CaltaVan.Tests
 {
-    // Jobs 6 to 10 and 12: learning records, their activities and pictures, as the member keeps them.
+    // Learning records, their activities and pictures, as the member keeps them.
     public class RecordTests
     {
         public RecordTests()

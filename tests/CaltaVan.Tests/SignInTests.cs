@@ -5,7 +5,7 @@ using Xunit;
 
 namespace CaltaVan.Tests
 {
-    // Jobs 2 and 3: the login page's checks and its help email.
+    // The login page's checks and its help email.
     public class SignInTests
     {
         static string SignInExpectingAlert(string username, string password)
